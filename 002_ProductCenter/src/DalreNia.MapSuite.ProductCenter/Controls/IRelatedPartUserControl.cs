@@ -1,0 +1,7 @@
+namespace DalreNia.MapSuite.ProductCenter
+{
+    internal interface IRelatedPartUserControl
+    {
+        ProductRelatedPart RelatedPart { get; set; }
+    }
+}

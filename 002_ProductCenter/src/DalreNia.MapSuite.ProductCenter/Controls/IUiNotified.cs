@@ -1,0 +1,11 @@
+namespace DalreNia.MapSuite.ProductCenter
+{
+    internal interface IUiNotified
+    {
+        bool Reloaded { get; }
+
+        void ReloadElements();
+
+        void UpdateStatus(MapSuiteProduct product, string token);
+    }
+}

@@ -1,0 +1,8 @@
+namespace DalreNia.MapSuite.ProductCenter
+{
+    internal enum ListViewTextWrapType
+    {
+        SplitByWord,
+        SplitByLetter
+    }
+}

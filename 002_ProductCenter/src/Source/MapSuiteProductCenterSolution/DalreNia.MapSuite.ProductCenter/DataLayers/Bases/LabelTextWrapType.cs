@@ -1,0 +1,8 @@
+namespace DalreNia.MapSuite.ProductCenter
+{
+    enum LabelTextWrapType
+    {
+        SplitByWord,
+        SplitByLetter
+    }
+}

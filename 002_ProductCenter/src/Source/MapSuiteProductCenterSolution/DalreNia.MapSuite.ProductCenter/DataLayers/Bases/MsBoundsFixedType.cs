@@ -1,0 +1,14 @@
+namespace DalreNia.MapSuite.ProductCenter
+{
+    public enum MsBoundsFixedType
+    {
+        None,
+        Left,
+        Right,
+        Horizontal,
+        Top = 4,
+        Bottom = 8,
+        Vertical = Top | Bottom,
+        All = Vertical | Horizontal,
+    }
+}

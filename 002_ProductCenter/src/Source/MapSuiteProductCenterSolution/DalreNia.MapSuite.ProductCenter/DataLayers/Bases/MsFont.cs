@@ -1,0 +1,40 @@
+namespace DalreNia.MapSuite.ProductCenter
+{
+    enum MsFont
+    {
+        Font8Italic,
+        Font8,
+        Font8Bold,
+        Font85Italic,
+        Font85,
+        Font85Bold,
+        Font9,
+        Font9Bold,
+        Font95,
+        Font95Bold,
+        Font975,
+        Font975Bold,
+        Font10,
+        Font10Bold,
+        Font11,
+        Font11Bold,
+        Font12,
+        Font12Bold,
+        Font13,
+        Font13Bold,
+        Font135,
+        Font135Bold,
+        Font14,
+        Font14Bold,
+        Font16,
+        Font16Bold,
+        Font17,
+        Font17Bold,
+        Font18,
+        Font18Bold,
+        Font9Underline,
+        Font95BoldUnderline,
+        Font95Underline,
+        Font75
+    }
+}

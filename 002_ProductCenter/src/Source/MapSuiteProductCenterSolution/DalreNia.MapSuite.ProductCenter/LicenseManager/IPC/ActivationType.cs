@@ -1,0 +1,12 @@
+namespace DalreNia.MapSuite.ProductCenter
+{
+    enum ActivationType
+    {
+        StartEvaluation,
+        ExtendEvaluation,
+        FullActivation,
+        FullDeactivation,
+        ServerActivation,
+        ServerDeactivation
+    }
+}

@@ -1,0 +1,11 @@
+using System.ServiceModel;
+
+namespace DalreNia.MapSuite.ProductCenter
+{
+    [ServiceContract]
+    public interface IProductCenterHost
+    {
+        [OperationContract]
+        CommandResult ExecuteCommand(string command);
+    }
+}
