@@ -4,7 +4,10 @@ namespace DalreNia.MapSuite.ProductCenter
     {
         Unknown,
         Wiki,
-        Github
+        Github,
+        Gitlab,
+        SecureZip,
+        FreeZip
     }
 
     internal enum ProductPlatforms

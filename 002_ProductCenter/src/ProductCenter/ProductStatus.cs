@@ -15,5 +15,6 @@ namespace DalreNia.MapSuite.ProductCenter
         SubscriptionExpired,
         Purchased,
         DeploymentTestServer,
+        PendingActivation,
     }
 }

@@ -212,32 +212,7 @@ namespace DalreNia.MapSuite.ProductCenter
         /// <returns>systematic path</returns>
         public string GetPathBySystem(string path)
         {
-            if (path.StartsWith(@"AppData\Local\"))
-            {
-                path = path.Remove(0, 14);
-                path = path.Replace("{version}", "{0}");
-                path = string.Format(path, this.Version);
-                path = Path.Combine(path.Split('\\'));
-                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), path);
-            }
-            else if (path.StartsWith(@"Documents"))
-            {
-                path = path.Remove(0, 9);
-                path = path.Replace("{version}", "{0}");
-                path = string.Format(path, this.Version);
-                path = Path.Combine(path.Split('\\'));
-                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), path);
-            }
-            else if (path.StartsWith(@"Temp"))
-            {
-                path = path.Remove(0, 5);
-                path = path.Replace("{version}", "{0}");
-                path = string.Format(path, this.Version);
-                path = Path.Combine(path.Split('\\'));
-                path = Path.Combine(Path.GetTempPath(), path);
-            }
-
-            return path;
+            return InternalHelper.GetPathBySystem(path, this.Version);
         }
     }
 }

@@ -533,7 +533,7 @@ namespace DalreNia.ProductCenter
 
             if (product != null)
             {
-                var sample = product.Samples.Where(sample => sample.SampleName.ToLowerInvariant() == sampleName.ToLowerInvariant()).FirstOrDefault();
+                var sample = product.Samples.Where(s => s.SampleName.ToLowerInvariant() == sampleName.ToLowerInvariant()).FirstOrDefault();
 
                 if (sample != null)
                 {
@@ -643,8 +643,8 @@ namespace DalreNia.ProductCenter
                         File.Delete(saveFilePath);
                     }
 
-                    Client.DownloadFileAsync(new Uri(url), saveFilePath);
                     downloadInProgress = true;
+                    Client.DownloadFileAsync(new Uri(url), saveFilePath);
 
                     while (downloadInProgress)
                     {
@@ -820,6 +820,7 @@ namespace DalreNia.ProductCenter
             if (needUpdate)
             {
                 var saveFilePath = Path.Combine(Path.GetTempPath(), "ProductCenter.tmp");
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
                 //Download product.xml
                 var request = HttpWebRequest.Create(GlobalSettings.XmlDownloadUrl);
                 request.Timeout = 10000;
