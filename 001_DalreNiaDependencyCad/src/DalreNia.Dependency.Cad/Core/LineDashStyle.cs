@@ -1,0 +1,11 @@
+namespace DalreNia.Core
+{
+    internal enum LineDashStyle
+    {
+        Solid,
+        Dash,
+        Dot,
+        DashDot,
+        DashDotDot
+    }
+}

@@ -1,0 +1,9 @@
+namespace DalreNia.Core
+{
+    internal enum PointSymbolType
+    {
+        Circle,
+        Square,
+        Triangle
+    }
+}

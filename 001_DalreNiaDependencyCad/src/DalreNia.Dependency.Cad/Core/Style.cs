@@ -1,0 +1,6 @@
+namespace DalreNia.Core
+{
+    internal abstract class Style
+    {
+    }
+}
