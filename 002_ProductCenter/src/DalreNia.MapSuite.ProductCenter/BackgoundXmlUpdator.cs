@@ -64,7 +64,11 @@ namespace DalreNia.MapSuite.ProductCenter
 
                             if (contentType == "application/xml")
                             {
-                                File.SetAttributes(defaultProductCenterXmlPath, FileAttributes.Normal);
+                                if (File.Exists(defaultProductCenterXmlPath))
+                                {
+                                    File.SetAttributes(defaultProductCenterXmlPath, FileAttributes.Normal);
+                                }
+
                                 File.Copy(tempPathOfXml, defaultProductCenterXmlPath, true);
                             }
                             else if (contentType == "application/x-zip-compressed" || contentType == "application/zip")
@@ -91,6 +95,8 @@ namespace DalreNia.MapSuite.ProductCenter
                     }
                 }
             }
+
+            GlobalSettings.Instance.IsXmlUpdated = true;
         }
     }
 }

@@ -330,7 +330,7 @@ namespace DalreNia.MapSuite.ProductCenter
             if (GlobalSettings.Instance.FromConsole)
             {
                 this.loginFormOpened = true;
-                ConsoleLoginForm logingForm = new ConsoleLoginForm();
+                UserAccountForm logingForm = new UserAccountForm();
                 bool isLogined = logingForm.ShowDialog(this) == DialogResult.OK;
                 if (isLogined)
                 {
@@ -346,7 +346,7 @@ namespace DalreNia.MapSuite.ProductCenter
             else
             {
                 this.loginFormOpened = true;
-                bool isLogined = new LoginForm() { Owner = this }.ShowDialog() == DialogResult.OK;
+                bool isLogined = new UserAccountForm() { Owner = this }.ShowDialog() == DialogResult.OK;
                 if (isLogined)
                 {
                     this.UpdateStatus(GlobalSettings.Instance.SelectedProduct, "Login");

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using DalreNia.MapSuite.ProductCenter.AccountServices;
-using MapSuiteFileLicenseActivator;
+using static DalreNia.MapSuite.ProductCenter.MapSuiteFileLicenseActivator;
 
 namespace DalreNia.MapSuite.ProductCenter
 {

@@ -123,7 +123,7 @@ namespace DalreNia.MapSuite.ProductCenter
 
             using (StreamWriter sw = new StreamWriter(filePath))
             {
-                byte[] utf8Bytes = Encoding.UTF8.GetBytes(string.Format("{0};{1};{2};{3}", EncryptionHelper.DesEncrypt(password), userName, Generator.GetMachineName(), DateTime.Now.ToOADate().ToString(CultureInfo.InvariantCulture)));
+                byte[] utf8Bytes = Encoding.UTF8.GetBytes(string.Format("{0};{1};{2};{3}", EncryptionHelper.DesEncrypt(password), userName, Environment.MachineName, DateTime.Now.ToOADate().ToString(CultureInfo.InvariantCulture)));
                 string waitToEncyrpt = Convert.ToBase64String(utf8Bytes);
                 sw.Write(EncryptionHelper.DesEncrypt(waitToEncyrpt));
             }

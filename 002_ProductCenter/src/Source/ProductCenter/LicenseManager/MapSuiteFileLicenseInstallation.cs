@@ -126,7 +126,7 @@ namespace DalreNia.MapSuite.ProductCenter
             if (productChoice == null)
             {
                 productChoice = new EvaluationProduct();
-                productChoice.Product = new MapSuiteProduct() { ProductId = productId };
+                productChoice.Product = new AccountServices.MapSuiteProduct() { ProductId = productId };
             }
 
 		    string targetFilepath = GetDevelopmentLicenseFile();
@@ -566,7 +566,7 @@ namespace DalreNia.MapSuite.ProductCenter
             var purchasedProduct = currentAccount.PurchasedProducts.FirstOrDefault(p => p.Product.ProductId == productId);
             if (purchasedProduct == null) { throw new InvalidOperationException(Resources.DeactivateFailedMessageTextWrongAccount); }
 
-            var license = MapSuiteFileLicenseParser.Parse(licenseFile);
+            var license = MapSuiteFileLicense.Load(licenseFile);
             var mapsuiteProduct = license.FullProducts.FirstOrDefault(p => p.ProductId == productId);
             if (mapsuiteProduct == null) { throw new InvalidOperationException(Resources.InvalidLicenseFile); }
             if (mapsuiteProduct.SerialNumber != purchasedProduct.SerialNumber) { throw new InvalidOperationException(Resources.DeactivateFailedMessageTextWrongAccount); }
@@ -577,7 +577,7 @@ namespace DalreNia.MapSuite.ProductCenter
             var purchasedProduct = currentAccount.PurchasedProducts.FirstOrDefault(p => p.Product.ProductId == productId);
             if (purchasedProduct == null) { throw new InvalidOperationException(Resources.UninstallationDeploymentFailedMessageTextWrongAccount); }
 
-            var mapsuiteLicense = MapSuiteFileLicenseParser.Parse(licenseFile);
+            var mapsuiteLicense = MapSuiteFileLicense.Load(licenseFile);
             var serialNumbers = currentAccount.PurchasedProducts
                 .Where(p => !string.IsNullOrEmpty(p.SerialNumber))
                 .Select(p => p.SerialNumber)
@@ -592,7 +592,7 @@ namespace DalreNia.MapSuite.ProductCenter
             var purchasedProduct = currentAccount.PurchasedProducts.FirstOrDefault(p => p.Product.ProductId == productId);
             if (purchasedProduct == null) { throw new InvalidOperationException(Resources.UninstallationDeploymentFailedMessageTextWrongAccount); }
 
-            var mapsuiteLicense = MapSuiteFileLicenseParser.Parse(licenseFile);
+            var mapsuiteLicense = MapSuiteFileLicense.Load(licenseFile);
             var serialNumbers = currentAccount.PurchasedProducts
                 .Where(p => !string.IsNullOrEmpty(p.SerialNumber))
                 .Select(p => p.SerialNumber)
@@ -650,7 +650,7 @@ namespace DalreNia.MapSuite.ProductCenter
             var machineLicenses = new Dictionary<string, MapSuiteFileLicense>();
             foreach (var licenseFile in licenseFiles)
             {
-                var license = MapSuiteFileLicenseParser.Parse(licenseFile);
+                var license = MapSuiteFileLicense.Load(licenseFile);
                 if (Environment.MachineName.Equals(license.MachineName, StringComparison.InvariantCultureIgnoreCase))
                 {
                     machineLicenses.Add(licenseFile, license);
@@ -733,7 +733,7 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private bool IsLicenseFileInValid(string filePath)
         {
-            var mapsuiteLicense = MapSuiteFileLicenseParser.Parse(filePath);
+            var mapsuiteLicense = MapSuiteFileLicense.Load(filePath);
             return (mapsuiteLicense == MapSuiteFileLicense.Empty);
         }
 

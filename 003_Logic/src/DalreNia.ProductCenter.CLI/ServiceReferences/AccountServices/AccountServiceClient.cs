@@ -1,6 +1,10 @@
 using System.ServiceModel;
 
+#if PRODUCT_CENTER_WINDOW
+namespace DalreNia.MapSuite.ProductCenter.AccountServices
+#else
 namespace DalreNia.ProductCenter.AccountServices
+#endif
 {
     public class AccountServiceClient : ClientBase<IAccountService>
     {
@@ -12,7 +16,12 @@ namespace DalreNia.ProductCenter.AccountServices
         public static AccountServiceClient Create()
         {
             var binding = new BasicHttpBinding() { MaxReceivedMessageSize = int.MaxValue };
-            return new AccountServiceClient(binding, new EndpointAddress(GlobalSettings.AccountServiceUrl + "/AccountService.svc"));
+#if PRODUCT_CENTER_WINDOW
+            var accountServiceUrl = GlobalSettings.Instance.ProductCenterForm.AccountServiceUrl;
+#else
+            var accountServiceUrl = GlobalSettings.AccountServiceUrl;
+#endif
+            return new AccountServiceClient(binding, new EndpointAddress(accountServiceUrl + "/AccountService.svc"));
         }
 
         public UserAccount Login(string email, string hashedPassword, string versionNumber, string machineInformation)

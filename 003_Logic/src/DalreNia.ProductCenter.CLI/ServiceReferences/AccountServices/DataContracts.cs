@@ -1,7 +1,11 @@
 using System;
 using System.Runtime.Serialization;
 
+#if PRODUCT_CENTER_WINDOW
+namespace DalreNia.MapSuite.ProductCenter.AccountServices
+#else
 namespace DalreNia.ProductCenter.AccountServices
+#endif
 {
     [DataContract(Name = "UserAccount", Namespace = "http://schemas.datacontract.org/2004/07/MapSuiteAccountService.Mode")]
     public class UserAccount
@@ -33,6 +37,9 @@ namespace DalreNia.ProductCenter.AccountServices
 
         [DataMember]
         public Guid? DeveloperProductId { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
     }
 
     [DataContract(Name = "PurchasedProduct", Namespace = "http://schemas.datacontract.org/2004/07/MapSuiteAccountService.Mode")]
@@ -55,6 +62,12 @@ namespace DalreNia.ProductCenter.AccountServices
 
         [DataMember]
         public ActivationHistory[] ActivationHistories { get; set; }
+
+        [DataMember]
+        public bool ServerIsPurchased { get; set; }
+
+        [DataMember]
+        public int Licenses { get; set; }
     }
 
     [DataContract(Name = "EvaluationProduct", Namespace = "http://schemas.datacontract.org/2004/07/MapSuiteAccountService.Mode")]

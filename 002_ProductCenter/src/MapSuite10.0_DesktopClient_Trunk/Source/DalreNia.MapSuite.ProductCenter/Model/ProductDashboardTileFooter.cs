@@ -65,7 +65,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 this.Forecolor = ColorTranslator.FromHtml(ProductCenterXmlSource.GetElementValue(xElement.Element("forecolor"), string.Empty));
                 this.Notes = ProductCenterXmlSource.GetElementValue(xElement.Element("notes"), string.Empty);
                 this.HorizontalPadding = ProductCenterXmlSource.GetElementValue(xElement.Element("horizontalPadding"), 5);
-                this.VerticalPadding = ProductCenterXmlSource.GetElementValue< int>(xElement.Element("verticalPadding"), 5);
+                this.VerticalPadding = ProductCenterXmlSource.GetElementValue(xElement.Element("verticalPadding"), 5);
                 this.Icon = ProductCenterXmlSource.GetImageByElement(xElement.Element("icon"));
             }
         }

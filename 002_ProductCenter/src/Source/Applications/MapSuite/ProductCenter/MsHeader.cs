@@ -267,7 +267,7 @@ namespace DalreNia.MapSuite.ProductCenter
                     currentDashboard.SubTitle.HistoryLink = productDashboard.SubTitle.HistoryLink;
                 }
             }
-            if (product.SalesCategory == ProductSalesCategory.HasTrial)
+            if (product.SalesCategory == ProductSalesCategory.Purchase)
             {
                 #region Show dashboard SubTitle elements for product not expired
                 btnLicenseAction.Tag = product;

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using DalreNia.ProductCenter.AccountServices;
+using DalreNia.MapSuite.ProductCenter.AccountServices;
 
 namespace DalreNia.ProductCenter
 {

@@ -10,5 +10,10 @@ namespace DalreNia.MapSuite.ProductCenter
         Bottom = 8,
         Vertical = Top | Bottom,
         All = Vertical | Horizontal,
+        TopLeft = Top | Left,
+        XPositionYPosition = Top | Left,
+        FixedWidth = Horizontal,
+        FixedHeight = Vertical,
+        FixedLocationAndSize = All,
     }
 }

@@ -1,0 +1,6 @@
+namespace DalreNia.MapSuite.ProductCenter
+{
+    internal class MsTabPanel : MsPanel
+    {
+    }
+}
