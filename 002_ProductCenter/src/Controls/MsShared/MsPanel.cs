@@ -1,8 +1,9 @@
+using System.ComponentModel;
 using System.Windows.Forms;
 
 namespace DalreNia.MapSuite.ProductCenter
 {
-    internal class MsPanel : ListViewItem
+    internal class MsPanel : ListViewItem, ISupportInitialize
     {
         public MsPanel()
         {
@@ -19,6 +20,16 @@ namespace DalreNia.MapSuite.ProductCenter
         public ButtonBorderStyle BorderRight { get; set; }
 
         public ButtonBorderStyle BorderBottom { get; set; }
+
+        public void BeginInit()
+        {
+            this.SuspendLayout();
+        }
+
+        public void EndInit()
+        {
+            this.ResumeLayout();
+        }
 
         protected override void OnPaint(PaintEventArgs e)
         {
