@@ -83,7 +83,7 @@ namespace DalreNia.Stubs.VendorServer
                 }
                 else
                 {
-                    WriteSiteFile(response, Path.Combine(siteFolder, path.TrimStart('/')));
+                    WriteSiteFile(response, Path.Combine(siteFolder, path == "/" ? "index.html" : path.TrimStart('/')));
                 }
             }
             catch (Exception ex)

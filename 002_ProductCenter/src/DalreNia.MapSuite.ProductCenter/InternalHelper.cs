@@ -108,7 +108,7 @@ namespace DalreNia.MapSuite.ProductCenter
                         HttpWebRequest req = (HttpWebRequest)WebRequest.Create(host);
                         req.Timeout = timeout;
 
-                        if (req.GetResponse() != null)
+                        using (var response = req.GetResponse())
                         {
                             networkActived = true;
                         }

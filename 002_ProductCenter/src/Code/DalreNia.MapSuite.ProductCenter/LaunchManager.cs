@@ -130,7 +130,7 @@ namespace DalreNia.MapSuite.ProductCenter
             {
                 return SampleLaunchType.Github;
             }
-            else if (uri.Host.ToLowerInvariant().Equals("wiki.dalrenia.com", StringComparison.InvariantCulture) == true)
+            else if (uri.Host.ToLowerInvariant().Equals("wiki.dalrenia.example", StringComparison.InvariantCulture) == true)
             {
                 return SampleLaunchType.Wiki;
             }
