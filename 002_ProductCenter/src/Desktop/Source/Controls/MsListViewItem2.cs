@@ -205,7 +205,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 try
                 {
                     client = new WebClient();
-                    imageContent = Image.FromStream(client.OpenRead(url));
+                    imageContent = Image.FromStream(new MemoryStream(client.DownloadData(url)));
                     successful = true;
                 }
                 catch

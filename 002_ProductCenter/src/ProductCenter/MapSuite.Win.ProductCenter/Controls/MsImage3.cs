@@ -114,7 +114,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 try
                 {
                     webClient = new WebClient();
-                    imageContent = Image.FromStream(webClient.OpenRead(url));
+                    imageContent = Image.FromStream(new System.IO.MemoryStream(webClient.DownloadData(url)));
                     loadSucceed = true;
                 }
                 catch

@@ -154,7 +154,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 try
                 {
                     webClient = new WebClient();
-                    image = Image.FromStream(webClient.OpenRead(url));
+                    image = Image.FromStream(new System.IO.MemoryStream(webClient.DownloadData(url)));
                     result = true;
                 }
                 catch
