@@ -4,10 +4,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using window::DalreNia.MapSuite.ProductCenter;
+using window::DalreNia.MapSuite.ProductCenter.AccountServices;
 using Xunit;
+using WindowCredentials = window::DalreNia.MapSuite.ProductCenter.LocalCredentailManager;
+using WindowSettings = window::DalreNia.MapSuite.ProductCenter.GlobalSettings;
 
 namespace DalreNia.ProductCenter.Tests
 {
@@ -26,6 +31,32 @@ namespace DalreNia.ProductCenter.Tests
             }
         }
 
+        private static readonly Guid webEditionId = new Guid("3CC6DEBA-4A52-43B3-84E1-BE258483E2AE");
+
+        private static object Field(object target, string name)
+        {
+            return target.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(target);
+        }
+
+        private static void Invoke(object target, string method, params object[] arguments)
+        {
+            target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, arguments);
+        }
+
+        private static MainForm CreateMainForm()
+        {
+            ConsoleManager.ExecuteCommand(new[] { "/getproductids" });
+            WindowSettings.Instance.SelectedProduct = null;
+            return new MainForm(Guid.Empty, LicenseManagerMode.PreselectProduct, false);
+        }
+
+        private static UserAccount SignIn()
+        {
+            WindowSettings.Instance.RemoveEvents();
+            Assert.True(new WindowCredentials("user@example.com", "secret").LoginWithCredential().Succeed);
+            return WindowSettings.Instance.User;
+        }
+
         [Fact]
         public void StartDownloadsTheCatalogueAndBuildsOneTileAProduct()
         {
@@ -41,6 +72,144 @@ namespace DalreNia.ProductCenter.Tests
                 var productIds = XDocument.Load(catalogue).Descendants("productid").Select(p => Guid.Parse(p.Value)).ToList();
                 Assert.Equal(productIds, tileIds);
             }
+        }
+    
+        [Fact]
+        public void ClickingATileSelectsItsProductAndRefreshesTheHeaderAndTabs()
+        {
+            using (var mainForm = CreateMainForm())
+            {
+                var tile = Descendants(mainForm).OfType<MsTileButton>().Single(t => (Guid)t.Tag == webEditionId);
+                Invoke(Field(mainForm, "msplProducts"), "TitleButton_Click", tile, EventArgs.Empty);
+
+                Assert.Equal(webEditionId, WindowSettings.Instance.SelectedProduct.Id);
+                Assert.Equal("Web Edition", ((MsLabel3)Field(Field(mainForm, "msstHeader"), "lbProductName")).TextContent);
+                var tabs = Descendants(mainForm).OfType<MsTabButton>().Select(t => t.Text);
+                Assert.Equal(WindowSettings.Instance.SelectedProduct.RelatedParts.Select(p => p.Name), tabs);
+            }
+        }
+
+        [Fact]
+        public void TabsShowTheirPartsAndSearchFiltersTheSamples()
+        {
+            using (var mainForm = CreateMainForm())
+            {
+                var body = Field(mainForm, "mcContent");
+                var codeSamples = Descendants(mainForm).OfType<MsTabButton>().Single(t => t.Text == "Code Samples");
+                Invoke(body, "TabButton_Click", codeSamples, EventArgs.Empty);
+
+                var listView = Descendants((Control)Field(body, "bcContent")).OfType<MsListView2>().Single();
+                var navigation = (MsListViewNavigation2)Field(listView, "lvNavigation");
+                Assert.Equal(2, navigation.DataSource.GetMaxPage("all"));
+
+                Invoke(listView, "LvSearch_Searching", null, new ListViewSearchBarEventArgs() { SearchPattern = "Simple" });
+                var found = navigation.SearchDataSource.GetAllData().Cast<List<ProductRelatedListItem>>().SelectMany(page => page).ToList();
+                Assert.Equal(new[] { "Display A Simple Map" }, found.Select(i => i.Title));
+
+                Invoke(listView, "LvSearch_Searching", null, new ListViewSearchBarEventArgs() { SearchPattern = "Nothing like it" });
+                Assert.Empty(navigation.SearchDataSource.GetAllData());
+
+                var overview = Descendants(mainForm).OfType<MsTabButton>().Single(t => t.Text == "Overview");
+                Invoke(body, "TabButton_Click", overview, EventArgs.Empty);
+                Assert.Single(Descendants((Control)Field(body, "bcContent")).OfType<MsOverview>());
+            }
+        }
+
+        [Fact]
+        public void SignInIsRememberedAndSignOutForgetsIt()
+        {
+            var raised = 0;
+            WindowSettings.Instance.RemoveEvents();
+            WindowSettings.Instance.UserStateChanged += (sender, e) => raised++;
+            Assert.True(new WindowCredentials("user@example.com", "secret").LoginWithCredential().Succeed);
+            Assert.Equal("user@example.com", WindowSettings.Instance.User.Email);
+            Assert.Equal(1, raised);
+
+            new WindowCredentials("user@example.com", "secret").SaveTheAccount();
+            var cached = new WindowCredentials();
+            Assert.True(cached.LoadLocalUserInformation());
+            Assert.Equal("user@example.com", cached.UserName);
+
+            WindowSettings.Instance.User = null;
+            WindowCredentials.RemoveCachedLocalUserInformation();
+            Assert.False(WindowSettings.Instance.IsLogin);
+            Assert.False(new WindowCredentials().LoadLocalUserInformation());
+            WindowSettings.Instance.RemoveEvents();
+        }
+
+        [Fact]
+        public void StartingAnEvaluationEndsInTheLicenceServersRefusal()
+        {
+            var user = SignIn();
+            var response = MapSuiteFileLicenseActivator.Installer.StartEvaluation(user, new Guid("C45FAF90-1F20-4440-9D19-7A448198D2FE"), "12.0", true);
+
+            Assert.False(response.Succeeded);
+            Assert.Contains("refuses", response.Message);
+            Assert.Empty(Directory.GetFiles(WindowSettings.Instance.LicenseDirectory, "*.lic"));
+        }
+
+        [Fact]
+        public void OfflineActivationRefusesAFileThatIsNotALicence()
+        {
+            var file = Path.Combine(Path.GetTempPath(), "NotALicence.lic");
+            File.WriteAllText(file, "not a licence");
+            using (var form = new OfflineActivation() { LicenseFile = file })
+            {
+                Assert.Equal(MessageResources.OfflineLicenseInvalid, form.InstallLicenseFile());
+            }
+
+            Assert.False(File.Exists(Path.Combine(WindowSettings.Instance.LicenseDirectory, "NotALicence.lic")));
+        }
+
+        [Fact]
+        public void WithoutTheServersTheSplashAnswersNo()
+        {
+            var proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:1");
+            try
+            {
+                Assert.Equal(DialogResult.No, new frmSplashScreen().ShowDialog());
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+            }
+        }
+
+        [Fact]
+        public void TheWindowsCommandLine()
+        {
+            Func<string[], string> run = args =>
+            {
+                var output = new StringWriter();
+                var original = Console.Out;
+                Console.SetOut(output);
+                try
+                {
+                    new window::DalreNia.MapSuite.ProductCenter.ConsoleManager().ExecuteCommand(args);
+                }
+                finally
+                {
+                    Console.SetOut(original);
+                }
+
+                return output.ToString();
+            };
+
+            ConsoleManager.ExecuteCommand(new[] { "/getproductids" });
+            WindowSettings.Instance.RemoveEvents();
+            Assert.Contains("Map Suite Web Edition", run(new[] { "/getproductnames" }));
+            Assert.StartsWith("Command is invalid.", run(new[] { "/bogus" }));
+            Assert.StartsWith("Activate license failed.", run(new[] { "/activate", "/username:user@example.com", "/password:secret", "/productid:C45FAF90-1F20-4440-9D19-7A448198D2FE" }));
+        }
+
+        [Fact]
+        public void ACatalogueProductWithAnUnknownPlatformIsRefused()
+        {
+            var catalogue = XDocument.Load(WindowSettings.Instance.DefaultProductCenterXmlFilePath);
+            catalogue.Descendants("platform").First(p => p.Parent.Name == "product").Value = "console";
+
+            Assert.Throws<KeyNotFoundException>(() => new window::DalreNia.MapSuite.ProductCenter.ProductCenter().LoadFromStorage(catalogue.Root));
         }
     }
 }

@@ -170,7 +170,7 @@ namespace DalreNia.MapSuite.ProductCenter
         {
             MsTileButton tileButton = sender as MsTileButton;
 
-            MapSuiteProduct selectedProduct = GlobalSettings.Instance.ProductCenterForm.MapSuiteProducts.Where(m => m.Name.ToLowerInvariant().Contains(tileButton.Text.ToLowerInvariant())).FirstOrDefault();
+            MapSuiteProduct selectedProduct = GlobalSettings.Instance.ProductCenterForm.MapSuiteProducts.Where(m => m.Id == (Guid)tileButton.Tag).FirstOrDefault();
             if (selectedProduct != null)
             {
                 GlobalSettings.Instance.SelectedProduct = selectedProduct;
