@@ -211,5 +211,36 @@ namespace DalreNia.ProductCenter.Tests
 
             Assert.Throws<KeyNotFoundException>(() => new window::DalreNia.MapSuite.ProductCenter.ProductCenter().LoadFromStorage(catalogue.Root));
         }
+    
+        [Fact]
+        public void TheImageViewerShowsAndCachesTheCurrentPicture()
+        {
+            ConsoleManager.ExecuteCommand(new[] { "/getproductids" });
+            var cache = new FileDataCache();
+            var part = Guid.NewGuid().ToString("N");
+            using (var viewer = new ImageViewer("Map Suite Desktop Edition", part, cache))
+            {
+                viewer.PictureUrls.Add("http://www.dalrenia.example/images/screenshot1.png");
+                viewer.CurrentPictureUrl = viewer.PictureUrls[0];
+                for (var i = 0; i < 100 && viewer.CurrentPicture == null; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    Application.DoEvents();
+                }
+
+                Assert.NotNull(viewer.CurrentPicture);
+            }
+
+            System.Drawing.Image cached;
+            Assert.True(cache.TryGetImage("Map Suite Desktop Edition", part, "screenshot1.png", out cached));
+        }
+
+        [Fact]
+        public void SampleLinksOnTheWikiHostAreLaunchedFromTheWiki()
+        {
+            var manager = new window::DalreNia.MapSuite.ProductCenter.SampleLaunchManager();
+            Assert.Equal(SampleLaunchType.Wiki, manager.GetSampleLaunchType("http://wiki.dalrenia.example/Samples/HelloWorld"));
+            Assert.Equal(SampleLaunchType.Unknown, manager.GetSampleLaunchType("http://www.dalrenia.example/Samples/HelloWorld"));
+        }
     }
 }
