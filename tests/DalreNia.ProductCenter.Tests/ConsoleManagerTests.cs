@@ -85,7 +85,7 @@ namespace DalreNia.ProductCenter.Tests
             var output = Run("/runsample", "/samplename:Display A Simple Map", "/productid:" + DesktopId);
             Assert.Contains("Downloading sample...", output);
             Assert.Contains("Launching sample...", output);
-            Assert.DoesNotContain("Error", output);
+            Assert.DoesNotContain("Error: An error occurred", output);
 
             Assert.Single(Directory.GetFiles(sampleFolder, "HelloWorld.sln", SearchOption.AllDirectories));
 

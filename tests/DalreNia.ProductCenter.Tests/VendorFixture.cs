@@ -29,6 +29,9 @@ namespace DalreNia.ProductCenter.Tests
             site.Start();
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
             WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+
+            // Without a desktop, xdg-open shows launched sample folders in $BROWSER; a text browser would wait for a terminal.
+            Environment.SetEnvironmentVariable("BROWSER", "true");
         }
 
         public void Dispose()
