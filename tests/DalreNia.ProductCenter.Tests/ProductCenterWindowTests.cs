@@ -116,6 +116,36 @@ namespace DalreNia.ProductCenter.Tests
         }
 
         [Fact]
+        public void OverviewLinksAreHandedToXdgOpenOffWindows()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            var opened = Path.Combine(folder, "opened");
+            File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\nprintf %s \"$1\" > " + opened + ".part && mv " + opened + ".part " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(folder, "xdg-open")).WaitForExit();
+            var path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
+            try
+            {
+                using (var mainForm = CreateMainForm())
+                {
+                    var link = Descendants(mainForm).OfType<MsLabel3>().Single(l => l.TextContent == "Knowledge Base");
+                    typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(link, new object[] { EventArgs.Empty });
+                }
+
+                for (var wait = 0; wait < 100 && !File.Exists(opened); wait++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                }
+
+                Assert.Equal("http://wiki.dalrenia.example/KnowledgeBase", File.ReadAllText(opened));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        [Fact]
         public void SignInIsRememberedAndSignOutForgetsIt()
         {
             var raised = 0;

@@ -71,6 +71,18 @@ namespace DalreNia.MapSuite.ProductCenter
             get { return InternalHelper.GetCurrentOperationSystem() == ProductOperationSystem.Windows; }
         }
 
+        public void OpenLink(string url)
+        {
+            if (IsWindows)
+            {
+                System.Diagnostics.Process.Start(url);
+            }
+            else
+            {
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("xdg-open", "\"" + url.Replace("\"", "\\\"") + "\"") { UseShellExecute = false });
+            }
+        }
+
         public bool IsDisposedOnMono
         {
             get { return disposed && InternalHelper.IsRunningOnMono(); }

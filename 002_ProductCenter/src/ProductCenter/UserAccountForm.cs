@@ -776,17 +776,17 @@ namespace DalreNia.MapSuite.ProductCenter
         private void LkbRightForgetPassword_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             lkbRightForgetPassword.Links[0].LinkData = "https://account.vendor.example/ResetPassword";
-            System.Diagnostics.Process.Start(e.Link.LinkData.ToString());
+            GlobalSettings.Instance.OpenLink(e.Link.LinkData.ToString());
         }
 
         private void LkbLeftCompleteEmail_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            System.Diagnostics.Process.Start("mailto:sales@vendor.example");
+            GlobalSettings.Instance.OpenLink("mailto:sales@vendor.example");
         }
 
         private void EbLeftCompleteHomepage_Click(object sender, EventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.vendor.example");
+            GlobalSettings.Instance.OpenLink("http://www.vendor.example");
         }
 
         private void EbRightLogin_Click(object sender, EventArgs e)

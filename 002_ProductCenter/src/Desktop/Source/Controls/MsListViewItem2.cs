@@ -427,7 +427,7 @@ namespace DalreNia.MapSuite.ProductCenter
             }
             else
             {
-                Process.Start(hyperLink.Herf);
+                GlobalSettings.Instance.OpenLink(hyperLink.Herf);
             }
         }
 

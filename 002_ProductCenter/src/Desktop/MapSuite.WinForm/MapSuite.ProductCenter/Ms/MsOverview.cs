@@ -223,7 +223,7 @@ namespace DalreNia.MapSuite.ProductCenter
                     MsButton3 senderBtnLink = sender as MsButton3;
                     if (senderBtnLink.Tag == null) { return; }
 
-                    Process.Start(senderBtnLink.Tag.ToString());
+                    GlobalSettings.Instance.OpenLink(senderBtnLink.Tag.ToString());
                 };
 
                 mspnContent.Controls.Add(btnLink);
@@ -274,7 +274,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 }
                 else if (herf["herf"] != null)
                 {
-                    Process.Start(herf["herf"].ToString());
+                    GlobalSettings.Instance.OpenLink(herf["herf"].ToString());
                 }
             };
             mspnContent.Controls.Add(lblMoreDetail);
@@ -545,7 +545,7 @@ namespace DalreNia.MapSuite.ProductCenter
                                 MsLabel3 senderlbl = sender as MsLabel3;
                                 if (senderlbl.Tag == null) { return; }
 
-                                Process.Start(senderlbl.Tag.ToString());
+                                GlobalSettings.Instance.OpenLink(senderlbl.Tag.ToString());
                             };
                             mspnContent.Controls.Add(lblRssItem);
 
@@ -718,7 +718,7 @@ namespace DalreNia.MapSuite.ProductCenter
             {
                 MsLabel3 senderlb = sender as MsLabel3;
                 if (senderlb.Tag == null) { return; }
-                Process.Start(senderlb.Tag.ToString());
+                GlobalSettings.Instance.OpenLink(senderlb.Tag.ToString());
             };
             rightListControls.Add(lblMoreDetail, lblTitle.Width);
             mspnContent.Controls.Add(lblMoreDetail);
@@ -852,7 +852,7 @@ namespace DalreNia.MapSuite.ProductCenter
                     MsLabel3 senderLbl = sender as MsLabel3;
                     if (senderLbl.Tag == null) { return; }
 
-                    Process.Start(senderLbl.Tag.ToString());
+                    GlobalSettings.Instance.OpenLink(senderLbl.Tag.ToString());
                 };
                 rightListControls.Add(lblMoreDetail, lblTitle.Width);
                 mspnContent.Controls.Add(lblMoreDetail);
@@ -881,7 +881,7 @@ namespace DalreNia.MapSuite.ProductCenter
                     {
                         MsLabel3 senderlb = sender as MsLabel3;
                         if (senderlb.Tag == null) { return; }
-                        Process.Start(senderlb.Tag.ToString());
+                        GlobalSettings.Instance.OpenLink(senderlb.Tag.ToString());
                     };
 
                     rightListControls.Add(lblLink, 0);
@@ -924,7 +924,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 MsLabel3 senderlb = sender as MsLabel3;
                 if (senderlb.Tag == null) { return; }
 
-                Process.Start(senderlb.Tag.ToString());
+                GlobalSettings.Instance.OpenLink(senderlb.Tag.ToString());
             };
             rightListControls.Add(lblMoreDetail, lblTitle.Width);
             mspnContent.Controls.Add(lblMoreDetail);

@@ -511,7 +511,7 @@ namespace DalreNia.MapSuite.ProductCenter
             string url = btn.Tag as string;
             if (!string.IsNullOrEmpty(url))
             {
-                System.Diagnostics.Process.Start(url);
+                GlobalSettings.Instance.OpenLink(url);
             }
         }
 
