@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
@@ -92,6 +93,29 @@ namespace DalreNia.ProductCenter.Tests
             output = Run("/runsample", "/samplename:Display A Simple Map", "/productid:" + DesktopId);
             Assert.Contains("Latest sample version already exists locally", output);
             Assert.DoesNotContain("Downloading sample...", output);
+        }
+
+        [Fact]
+        public void SampleArchivesExtractEveryFileIntoItsFolder()
+        {
+            var zip = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".zip");
+            var entries = new[] { "readme.txt", "Sample/", "Sample/LICENSE", "Sample/Source/Program.cs" };
+            using (var archive = ZipFile.Open(zip, ZipArchiveMode.Create))
+            {
+                foreach (var entry in entries)
+                {
+                    using (var writer = new StreamWriter(archive.CreateEntry(entry).Open()))
+                    {
+                        writer.Write(entry);
+                    }
+                }
+            }
+
+            var files = entries.Where(e => !e.EndsWith("/")).ToArray();
+
+            var folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Assert.True(InternalHelper.Decompress(zip, folder, true));
+            Assert.Equal(files, files.Where(f => File.Exists(Path.Combine(folder, f)) && File.ReadAllText(Path.Combine(folder, f)) == f));
         }
 
         [Theory]

@@ -1,5 +1,9 @@
+using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using DalreNia.Core;
+using Teigha.TD;
 using Xunit;
 
 namespace DalreNia.ProductCenter.Tests
@@ -27,6 +31,25 @@ namespace DalreNia.ProductCenter.Tests
                 "0", "ENDSEC", "0", "EOF");
 
             Assert.Equal(new[] { "0", "Roads", "Rivers" }, new DwgDxfCadDumper(file).GetInnerLayerNames());
+        }
+
+        [Fact]
+        public void TextsKeepTheirCaseAndTheirControlCodesInEitherCase()
+        {
+            var file = WriteDxf(
+                "0", "SECTION", "2", "ENTITIES",
+                "0", "TEXT", "8", "0", "10", "1", "20", "2", "40", "2.5", "1", "Main Street 90%%D",
+                "0", "ENDSEC", "0", "EOF");
+            var dumper = new DwgDxfCadDumper(file);
+
+            TD_Db.odInitialize(new ExSystemServices());
+            using (var database = new ExHostAppServices().readFile(file))
+            {
+                typeof(DwgDxfCadDumper).GetMethod("dumpBlocks", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dumper, new object[] { database });
+            }
+
+            var texts = (Collection<CadText>)typeof(DwgDxfCadDumper).GetField("texts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dumper);
+            Assert.Equal("Main Street 90\u00b0", texts.Single().TextString);
         }
 
         [Fact]

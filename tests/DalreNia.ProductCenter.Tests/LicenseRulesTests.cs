@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Text;
 using DalreNia.MapSuite.ProductCenter;
 using DalreNia.ProductCenter.AccountServices;
 using Xunit;
@@ -48,6 +49,18 @@ namespace DalreNia.ProductCenter.Tests
             Assert.Equal(MessageResources.DonotHaveLicense, response.Message);
         }
 
+        internal static bool RevealsPassword(string file, string password)
+        {
+            try
+            {
+                return Encoding.UTF8.GetString(Convert.FromBase64String(EncryptionHelper.DesDecrypt(File.ReadAllText(file)))).Contains(EncryptionHelper.DesEncrypt(password));
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
         [Fact]
         public void RememberedCredentialsAreReadBackOnThisMachine()
         {
@@ -57,6 +70,11 @@ namespace DalreNia.ProductCenter.Tests
             Assert.True(manager.LoadLocalUserInformation());
             Assert.Equal("user@example.com", manager.Username);
             Assert.Equal("secret", manager.Password);
+            Assert.False(RevealsPassword(GlobalSettings.CredentialCachePath, "secret"));
+
+            var earlierCache = EncryptionHelper.DesEncrypt(Convert.ToBase64String(Encoding.UTF8.GetBytes(EncryptionHelper.DesEncrypt("secret") + ";user@example.com;" + Environment.MachineName + ";0")));
+            File.WriteAllText(GlobalSettings.CredentialCachePath, earlierCache);
+            Assert.True(manager.LoadLocalUserInformation());
 
             LocalCredentailManager.RemoveCachedLocalUserInformation();
             Assert.False(new LocalCredentailManager().LoadLocalUserInformation());

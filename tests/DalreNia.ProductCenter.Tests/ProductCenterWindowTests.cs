@@ -1,6 +1,7 @@
 extern alias window;
 
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -109,6 +110,17 @@ namespace DalreNia.ProductCenter.Tests
                 Invoke(listView, "LvSearch_Searching", null, new ListViewSearchBarEventArgs() { SearchPattern = "Nothing like it" });
                 Assert.Empty(navigation.SearchDataSource.GetAllData());
 
+                Invoke(listView, "LvSearch_Searching", null, new ListViewSearchBarEventArgs() { SearchPattern = string.Empty });
+                Invoke(navigation, "SwitchPage", Field(navigation, "btnNextPage"));
+                Assert.Equal(2, navigation.CurrentPage);
+                navigation.EnableSearchDataSource = false;
+                Assert.Equal(1, navigation.CurrentPage);
+
+                var panel = (MsScrollablePanel)Field(listView, "msapContent");
+                var item = panel.Controls[0];
+                panel.Controls.Remove(item);
+                panel.Controls.Add(item);
+
                 var overview = Descendants(mainForm).OfType<MsTabButton>().Single(t => t.Text == "Overview");
                 Invoke(body, "TabButton_Click", overview, EventArgs.Empty);
                 Assert.Single(Descendants((Control)Field(body, "bcContent")).OfType<MsOverview>());
@@ -146,6 +158,85 @@ namespace DalreNia.ProductCenter.Tests
         }
 
         [Fact]
+        public void TheOverviewFollowsTheUserStateAndShowsWhatIsSetOverItsWatermark()
+        {
+            using (var mainForm = CreateMainForm())
+            {
+                var overview = Descendants(mainForm).OfType<MsOverview>().Single();
+                var before = ((IDictionary)Field(overview, "rightListControls")).Keys.Cast<object>().ToList();
+                ((MsBody)Field(mainForm, "mcContent")).UpdateStatus(WindowSettings.Instance.SelectedProduct, "UserStateChange");
+                Assert.Empty(((IDictionary)Field(overview, "rightListControls")).Keys.Cast<object>().Intersect(before));
+            }
+
+            using (var nameBox = new MsTextBox3() { Watermark = "Application name" })
+            {
+                nameBox.ShowWatermark();
+                nameBox.TextContent = "MyApp.exe";
+                Assert.Equal("MyApp.exe", ((TextBox)Field(nameBox, "txtContent")).Text);
+                Assert.Equal(System.Drawing.Color.White, new MsTextBox3().BoxBackColor);
+            }
+
+            using (var image = new MsImage3())
+            {
+                bool? onWindowThread = null;
+                image.CreateControl();
+                image.BeginLoadImage("http://www.dalrenia.example/images/screenshot1.png", (sender, url, loaded) => onWindowThread = !sender.InvokeRequired);
+                for (var i = 0; i < 100 && onWindowThread == null; i++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    Application.DoEvents();
+                }
+
+                Assert.True(onWindowThread);
+            }
+        }
+
+        [Fact]
+        public void TheNetworkCheckWaitsForTheHostThatAnswers()
+        {
+            var listener = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var server = new HttpListener();
+            server.Prefixes.Add("http://*:" + port + "/");
+            server.Start();
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                while (server.IsListening)
+                {
+                    var context = server.GetContext();
+                    System.Threading.Tasks.Task.Run(() =>
+                    {
+                        if (context.Request.Url.Host == "accountservice.example")
+                        {
+                            System.Threading.Thread.Sleep(3000);
+                        }
+                        else
+                        {
+                            context.Response.StatusCode = 404;
+                        }
+
+                        context.Response.Close();
+                    });
+                }
+            });
+
+            var proxy = WebRequest.DefaultWebProxy;
+            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + port);
+            ServicePointManager.FindServicePoint(new Uri("http://127.0.0.1:" + port)).ConnectionLimit = 10;
+            try
+            {
+                Assert.True(window::DalreNia.MapSuite.ProductCenter.InternalHelper.IsNetworkAvailable());
+            }
+            finally
+            {
+                WebRequest.DefaultWebProxy = proxy;
+                server.Close();
+            }
+        }
+
+        [Fact]
         public void SignInIsRememberedAndSignOutForgetsIt()
         {
             var raised = 0;
@@ -159,6 +250,12 @@ namespace DalreNia.ProductCenter.Tests
             var cached = new WindowCredentials();
             Assert.True(cached.LoadLocalUserInformation());
             Assert.Equal("user@example.com", cached.UserName);
+            Assert.False(LicenseRulesTests.RevealsPassword(WindowSettings.Instance.DefaultCredentialCacheFilePath, "secret"));
+
+            var participant = new object();
+            Messenger.Default.Register<string, bool>("MainFormDoLogin", participant, command => command == "DoLoginCommand");
+            Assert.True(Messenger.Default.SendMessageWithCallback<string, bool>(new string("MainFormDoLogin".ToCharArray()), "DoLoginCommand"));
+            Messenger.Default.UnRegister(participant);
 
             WindowSettings.Instance.User = null;
             WindowCredentials.RemoveCachedLocalUserInformation();

@@ -46,6 +46,10 @@ namespace DalreNia.MapSuite.ProductCenter
                 {
                     currentPage = searchDataSource.GetMinPage(searchDataSource.GetCategoryIndexes().First());
                 }
+                else if (!enableSearchDataSource && dataSource != null)
+                {
+                    currentPage = dataSource.GetMinPage(currentCategoryIndex);
+                }
                 RefreshComponent();
             }
             get

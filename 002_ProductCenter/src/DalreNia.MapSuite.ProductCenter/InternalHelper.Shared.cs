@@ -39,12 +39,13 @@ namespace DalreNia.MapSuite.ProductCenter
                             continue;
                         }
 
-                        if (string.IsNullOrEmpty(Path.GetExtension(extractPath)))
+                        if (string.IsNullOrEmpty(entry.Name))
                         {
                             Directory.CreateDirectory(extractPath);
                         }
                         else
                         {
+                            Directory.CreateDirectory(Path.GetDirectoryName(extractPath));
                             entry.ExtractToFile(extractPath, true);
                         }
                     }
@@ -329,7 +330,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 {
                     rootDirectory = entry.FullName;
                 }
-                if (!entry.FullName.StartsWith(rootDirectory))
+                if (string.IsNullOrEmpty(rootDirectory) || !entry.FullName.StartsWith(rootDirectory))
                 {
                     rootDirectory = string.Empty;
                     break;

@@ -101,7 +101,7 @@ namespace DalreNia.MapSuite.ProductCenter
             int retryNum = 3;
             for (int i = 0; i < retryNum && !networkActived; i++)
             {
-                Task.WaitAny(urls.Select(host => Task.Run(() =>
+                List<Task> probes = urls.Select(host => Task.Run(() =>
                 {
                     try
                     {
@@ -115,7 +115,11 @@ namespace DalreNia.MapSuite.ProductCenter
                     }
                     catch
                     { }
-                })).ToArray());
+                })).ToList();
+                while (!networkActived && probes.Count > 0)
+                {
+                    probes.RemoveAt(Task.WaitAny(probes.ToArray()));
+                }
             }
             return networkActived;
         }

@@ -50,6 +50,7 @@ namespace DalreNia.ProductCenter
                 EventWaitHandle waitHandle = new EventWaitHandle(false, EventResetMode.ManualReset, guid);
                 StartServerSide(guid);
                 waitHandle.WaitOne();
+                waitHandle.Dispose();
                 registryIsStart = true;
             }
         }
@@ -63,6 +64,7 @@ namespace DalreNia.ProductCenter
         private bool ExecuteCommand(string commandString)
         {
             CommandResult commandResult = CommandResult.None;
+            clientReceiveStr = null;
             if (!registryIsStart)
             {
                 this.Open();
@@ -82,17 +84,18 @@ namespace DalreNia.ProductCenter
                     client_socket.Send(clientSendBytes, clientSendBytes.Length, SocketFlags.None);
 
                     int receivedCount = 0;
-                    while ((receivedCount = client_socket.Receive(clientReceiveBytes, clientReceiveBytes.Length, SocketFlags.None)) <= 0)
+                    while ((receivedCount = client_socket.Receive(clientReceiveBytes, clientReceiveBytes.Length, SocketFlags.None)) < 0)
                     {
                         Thread.Sleep(10);
                     }
 
                     clientReceiveStr = Encoding.ASCII.GetString(clientReceiveBytes, 0, receivedCount);
+                    client_socket.Close();
                 }
                 else if (communicationType == CommunicationType.WcfNamedPipe)
                 {
                     var address = new EndpointAddress(serverAddress);
-                    var binding = new NetHttpBinding();
+                    var binding = new NetNamedPipeBinding();
                     binding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
                     binding.ReaderQuotas.MaxDepth = int.MaxValue;
                     binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
@@ -103,6 +106,7 @@ namespace DalreNia.ProductCenter
                     var client = factory.CreateChannel();
                     ((IContextChannel)client).OperationTimeout = TimeSpan.MaxValue;
                     commandResult = client.ExecuteCommand(commandString);
+                    factory.Close();
                 }
 
                 return (clientReceiveStr == "ok" || commandResult == CommandResult.Success);
@@ -122,6 +126,7 @@ namespace DalreNia.ProductCenter
                         EventWaitHandle waitHandle = new EventWaitHandle(false, EventResetMode.ManualReset, guid);
                         StartServerSide(guid);
                         waitHandle.WaitOne();
+                        waitHandle.Dispose();
                         registryIsStart = true;
                     }
 
@@ -133,12 +138,13 @@ namespace DalreNia.ProductCenter
                     client_socket.Send(clientSendBytes, clientSendBytes.Length, SocketFlags.None);
 
                     int receivedCount = 0;
-                    while ((receivedCount = client_socket.Receive(clientReceiveBytes, clientReceiveBytes.Length, SocketFlags.None)) <= 0)
+                    while ((receivedCount = client_socket.Receive(clientReceiveBytes, clientReceiveBytes.Length, SocketFlags.None)) < 0)
                     {
                         Thread.Sleep(10);
                     }
 
                     clientReceiveStr = Encoding.ASCII.GetString(clientReceiveBytes, 0, receivedCount);
+                    client_socket.Close();
                 }
                 else if (communicationType == CommunicationType.Socket)
                 {
@@ -150,11 +156,12 @@ namespace DalreNia.ProductCenter
                         EventWaitHandle waitHandle = new EventWaitHandle(false, EventResetMode.ManualReset, guid);
                         StartServerSide(guid);
                         waitHandle.WaitOne();
+                        waitHandle.Dispose();
                         registryIsStart = true;
                     }
 
                     var address = new EndpointAddress(serverAddress);
-                    var binding = new NetHttpBinding();
+                    var binding = new NetNamedPipeBinding();
                     binding.ReaderQuotas.MaxBytesPerRead = int.MaxValue;
                     binding.ReaderQuotas.MaxDepth = int.MaxValue;
                     binding.ReaderQuotas.MaxStringContentLength = int.MaxValue;
@@ -165,6 +172,7 @@ namespace DalreNia.ProductCenter
                     var client = factory.CreateChannel();
                     ((IContextChannel)client).OperationTimeout = TimeSpan.MaxValue;
                     commandResult = client.ExecuteCommand(commandString);
+                    factory.Close();
                 }
 
                 return (clientReceiveStr == "ok" || commandResult == CommandResult.Success);
@@ -196,7 +204,7 @@ namespace DalreNia.ProductCenter
             processStartInfo.FileName = Path.Combine(Path.GetDirectoryName(GlobalSettings.ProductCenterXmlPath), "MapSuiteProductCenterExtension.exe");
             try
             {
-                var arguments = string.Format(CultureInfo.InvariantCulture, "{0} {1}", waitEventHandleId, Enum.GetName(typeof(CommunicationType), CommunicationType.Socket));
+                var arguments = string.Format(CultureInfo.InvariantCulture, "{0} {1}", waitEventHandleId, Enum.GetName(typeof(CommunicationType), communicationType));
                 processStartInfo.Arguments = arguments;
                 Process.Start(processStartInfo);
             }

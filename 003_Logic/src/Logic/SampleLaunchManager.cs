@@ -25,9 +25,9 @@ namespace DalreNia.ProductCenter
         {
             Task.Run(async () =>
             {
+                string downloadInfo = "";
                 try
                 {
-                    string downloadInfo = "";
                     switch (sampleLaunchType)
                     {
                         case SampleLaunchType.Wiki:
@@ -40,13 +40,14 @@ namespace DalreNia.ProductCenter
                             downloadInfo = href;
                             break;
                     }
-                    
-                    await Task.Run(() => callBack.Invoke(args, downloadInfo, null));
                 }
                 catch (Exception exception)
                 {
                     await Task.Run(() => callBack.Invoke(args, null, exception));
+                    return;
                 }
+
+                await Task.Run(() => callBack.Invoke(args, downloadInfo, null));
             }).Wait();
         }
 
@@ -54,9 +55,9 @@ namespace DalreNia.ProductCenter
         {
             Task.Run(() =>
             {
+                string downloadInfo = "";
                 try
                 {
-                    string downloadInfo = "";
                     switch (sampleLaunchType)
                     {
                         case SampleLaunchType.Wiki:
@@ -69,12 +70,14 @@ namespace DalreNia.ProductCenter
                             downloadInfo = href;
                             break;
                     }
-                    callBack.Invoke(args, downloadInfo, null);
                 }
                 catch (Exception exception)
                 {
                     callBack.Invoke(args, null, exception);
+                    return;
                 }
+
+                callBack.Invoke(args, downloadInfo, null);
             });
         }
 

@@ -69,19 +69,20 @@ namespace DalreNia.MapSuite.ProductCenter
 
         public static int GetTextHeight(Control control, string text, MsFont msFont, int lineSpacing, LabelTextWrapType wrapType, int fixedWidth)
         {
-            Font font = MsFonts.ConvertToMsFont(msFont);
-            Graphics g = control.CreateGraphics();
-
-            if (string.IsNullOrEmpty(text)) { return 0; }
-
-            Dictionary<float, StringBuilder> wrappedLines = GetAllLineText(g, text, msFont, lineSpacing, wrapType, fixedWidth);
-            if (wrappedLines.Count <= 0)
+            using (Font font = MsFonts.ConvertToMsFont(msFont))
+            using (Graphics g = control.CreateGraphics())
             {
-                return 0;
-            }
-            else
-            {
-                return Convert.ToInt32(Math.Ceiling(wrappedLines.Last().Key + g.MeasureString(wrappedLines.Last().Value.ToString(), font).Height));
+                if (string.IsNullOrEmpty(text)) { return 0; }
+
+                Dictionary<float, StringBuilder> wrappedLines = GetAllLineText(g, text, msFont, lineSpacing, wrapType, fixedWidth);
+                if (wrappedLines.Count <= 0)
+                {
+                    return 0;
+                }
+                else
+                {
+                    return Convert.ToInt32(Math.Ceiling(wrappedLines.Last().Key + g.MeasureString(wrappedLines.Last().Value.ToString(), font).Height));
+                }
             }
         }
         private static Dictionary<float, StringBuilder> GetAllLineText(Graphics g, string text, MsFont msFont, int lineSpacing, LabelTextWrapType wrapType, int fixedWidth)
@@ -126,6 +127,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 wrappedLines.Remove(wrappedLines.Last().Key);
             }
 
+            font.Dispose();
             return wrappedLines;
         }
 
@@ -197,6 +199,9 @@ namespace DalreNia.MapSuite.ProductCenter
             g.FillPath(brushOfFilling, gpOfBackColor);
             brushOfFilling.Dispose();
             #endregion
+
+            gpOfBorder.Dispose();
+            gpOfBackColor.Dispose();
         }
 
         public static void DrawText(Graphics g, string text, MsFont msFont, Color textColor, int lineSpacing, LabelTextWrapType wrapType, Point location, Size fixedSize, Point offsetInControl)

@@ -92,6 +92,10 @@ namespace DalreNia.MapSuite.ProductCenter
                 {
                     currentPage = searchDataSource.GetMinPage(searchDataSource.GetCategoryIndexes().First());
                 }
+                else if (!enableSearchDataSource && dataSource != null)
+                {
+                    currentPage = dataSource.GetMinPage(currentCategoryIndex);
+                }
                 RefreshComponent();
             }
         }

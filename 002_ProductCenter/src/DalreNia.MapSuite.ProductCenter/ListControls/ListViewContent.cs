@@ -331,9 +331,9 @@ namespace DalreNia.MapSuite.ProductCenter
             return true;
         }
 
-        private void RequestFailCallBack(string herf, Exception ex)
+        private void RequestFailCallBack(string herf, Exception ex, ListViewButton lvbAction)
         {
-            if (ex is System.Net.WebException && (ex as System.Net.WebException).Message == "The operation has timed out")
+            if (ex is System.Net.WebException && (ex as System.Net.WebException).Status == System.Net.WebExceptionStatus.Timeout)
             {
                 this.Invoke(new Action(() =>
                 {
@@ -346,6 +346,15 @@ namespace DalreNia.MapSuite.ProductCenter
                 Logger.Error(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message));
             }
 
+            this.Invoke(new Action(() =>
+            {
+                ListViewImage lviCheck = lvbAction.Info["lviCheck"] as ListViewImage;
+                (lvbAction.Info["lvtCheck"] as ListViewText).Display = false;
+                lviCheck.Display = false;
+                lviCheck.RenderLoading = false;
+                lvbAction.Display = true;
+                (lvbAction.Info["lvtAction"] as ListViewText).Display = true;
+            }));
         }
 
         private void LaunchFailCallBack(Exception ex)
@@ -401,7 +410,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 {
                     if (ex != null)
                     {
-                        RequestFailCallBack(herf, ex);
+                        RequestFailCallBack(herf, ex, lvbAction);
                     }
                     else
                     {
@@ -446,6 +455,9 @@ namespace DalreNia.MapSuite.ProductCenter
                                     }
                                     else
                                     {
+                                        lvpbAction.Display = false;
+                                        lvbAction.Display = true;
+                                        tempLvtAction.Display = true;
                                         MsMessageBox dlgMsg = new MsMessageBox();
                                         dlgMsg.Show("Download sample error. " + string.Format("Download url is{0}", downloadUrl), "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, ProductCenter.GlobalSettings.Instance.MainForm);
                                     }
@@ -470,7 +482,7 @@ namespace DalreNia.MapSuite.ProductCenter
                  {
                      if (ex != null)
                      {
-                         RequestFailCallBack(herf, ex);
+                         RequestFailCallBack(herf, ex, lvbAction);
                      }
                      else
                      {
@@ -504,6 +516,9 @@ namespace DalreNia.MapSuite.ProductCenter
                                  }
                                  else
                                  {
+                                     lvpbAction.Display = false;
+                                     lvbAction.Display = true;
+                                     tempLvtAction.Display = true;
                                      MsMessageBox dlgMsg = new MsMessageBox();
                                      dlgMsg.Show("Download sample error. " + string.Format("Download url is{0}", downloadUrl), "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, ProductCenter.GlobalSettings.Instance.MainForm);
                                  }

@@ -52,6 +52,7 @@ namespace DalreNia.MapSuite.ProductCenter
 				StartServerSide(waitHandleId);
 
 				waitForRegistryStartEventHandle.WaitOne();
+				waitForRegistryStartEventHandle.Dispose();
 				registryIsStart = true;
 			}
         }
@@ -72,6 +73,7 @@ namespace DalreNia.MapSuite.ProductCenter
         private bool ExecuteCommand(string commandString)
         {
             CommandResult commandResult = CommandResult.None;
+            clientReceiveStr = null;
             if (!registryIsStart)
             {
                 Open();
@@ -90,12 +92,13 @@ namespace DalreNia.MapSuite.ProductCenter
                     client_socket.Send(clientSendBytes, clientSendBytes.Length, SocketFlags.None);
 
                     int receiveNumber = 0;
-                    while ((receiveNumber = client_socket.Receive(clientReceiveBytes, clientReceiveBytes.Length, SocketFlags.None)) <= 0)
+                    while ((receiveNumber = client_socket.Receive(clientReceiveBytes, clientReceiveBytes.Length, SocketFlags.None)) < 0)
                     {
                         Thread.Sleep(10);
                     }
 
                     clientReceiveStr = Encoding.ASCII.GetString(clientReceiveBytes, 0, receiveNumber);
+                    client_socket.Close();
                 }
 				else if (communicationType == CommunicationType.WcfNamedPipe)
 				{
@@ -116,6 +119,7 @@ namespace DalreNia.MapSuite.ProductCenter
 					var channel = ChannelFactory<IProductCenterHost>.CreateChannel(binding, address);
 					((IContextChannel)channel).OperationTimeout = TimeSpan.MaxValue;
 					commandResult = channel.ExecuteCommand(commandString);
+					((IClientChannel)channel).Close();
 				}
 
 				return (clientReceiveStr == "ok" || commandResult == CommandResult.Success);
@@ -138,6 +142,7 @@ namespace DalreNia.MapSuite.ProductCenter
 
                         StartServerSide(waitHandleId);
                         waitForRegistryStartEventHandle.WaitOne();
+                        waitForRegistryStartEventHandle.Dispose();
                         
                         registryIsStart = true;
                     }
@@ -149,12 +154,13 @@ namespace DalreNia.MapSuite.ProductCenter
                     client_socket.Send(clientSendBytes, clientSendBytes.Length, SocketFlags.None);
 
                     int receiveNumber = 0;
-                    while ((receiveNumber = client_socket.Receive(clientReceiveBytes, clientReceiveBytes.Length, SocketFlags.None)) <= 0)
+                    while ((receiveNumber = client_socket.Receive(clientReceiveBytes, clientReceiveBytes.Length, SocketFlags.None)) < 0)
                     {
                         Thread.Sleep(10);
                     }
 
                     clientReceiveStr = Encoding.ASCII.GetString(clientReceiveBytes, 0, receiveNumber);
+                    client_socket.Close();
                 }
                 else if (communicationType == CommunicationType.Socket)
                 {
@@ -167,6 +173,7 @@ namespace DalreNia.MapSuite.ProductCenter
 
                         StartServerSide(waitHandleId);
                         waitForRegistryStartEventHandle.WaitOne();
+                        waitForRegistryStartEventHandle.Dispose();
                         
                         registryIsStart = true;
                     }
@@ -187,6 +194,7 @@ namespace DalreNia.MapSuite.ProductCenter
 					var channel = ChannelFactory<IProductCenterHost>.CreateChannel(binding, address);
                     ((IContextChannel)channel).OperationTimeout = TimeSpan.MaxValue;
                     commandResult = channel.ExecuteCommand(commandString);
+                    ((IClientChannel)channel).Close();
                 }
 
                 return (clientReceiveStr == "ok" || commandResult == CommandResult.Success);
@@ -228,8 +236,8 @@ namespace DalreNia.MapSuite.ProductCenter
 
             try
             {
-                // First attemp is to use socket
-                string arguments = string.Format(CultureInfo.InvariantCulture, "{0} {1}", waitEventHandleId, Enum.GetName(typeof(CommunicationType), CommunicationType.Socket));
+                // First attemp is to use the current communication type
+                string arguments = string.Format(CultureInfo.InvariantCulture, "{0} {1}", waitEventHandleId, Enum.GetName(typeof(CommunicationType), communicationType));
                 installerProcess.Arguments = arguments;
                 Process.Start(installerProcess);
             }

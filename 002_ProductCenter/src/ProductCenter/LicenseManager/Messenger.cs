@@ -61,7 +61,7 @@ namespace DalreNia.MapSuite.ProductCenter
 				List<TokenAndFunc> participants = FuncParticipants[type];
 				if (participants != null)
 				{
-					var p = participants.FindAll(a => a.Token == token);
+					var p = participants.FindAll(a => a.Token.Equals(token));
 					if (p != null && p.Count > 0)
 					{
 						return ((TokenAndFunc<TMessage, TResult>)p[0]).Func(message);

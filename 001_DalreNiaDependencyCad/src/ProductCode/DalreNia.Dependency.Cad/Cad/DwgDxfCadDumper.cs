@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows;
 using Teigha.Core;
 using Teigha.TD;
@@ -145,6 +146,10 @@ namespace DalreNia.Core
 
                 case "ACDBTEXT":
                     dumpText((OdDbText)entity, parentAttributes);
+                    break;
+
+                case "ACDBMTEXT":
+                    dumpMText((OdDbMText)entity, parentAttributes);
                     break;
 
                 case "ACDBARC":
@@ -305,7 +310,7 @@ namespace DalreNia.Core
 
             for (var i = 0; i < controlPoints.Count; i++)
             {
-                Vertex vertex = new Vertex(controlPoints[i].x, controlPoints[i].y);
+                Vertex vertex = GetActualPosition(controlPoints[i].x, controlPoints[i].y, parentAttributes);
                 lineShape.Vertices.Add(vertex);
             }
             if (lineShape.Vertices.Count > 1)
@@ -394,18 +399,18 @@ namespace DalreNia.Core
         {
             if (text != null)
             {
-                string textString = text.textString().Trim().ToLowerInvariant();
-                if (textString.Contains("%%d"))
+                string textString = text.textString().Trim();
+                if (textString.IndexOf("%%d", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    textString = textString.Replace("%%d", '\u00b0'.ToString());
+                    textString = Regex.Replace(textString, "%%d", '\u00b0'.ToString(), RegexOptions.IgnoreCase);
                 }
-                if (textString.Contains("%%p"))
+                if (textString.IndexOf("%%p", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    textString = textString.Replace("%%p", '\u00b1'.ToString());
+                    textString = Regex.Replace(textString, "%%p", '\u00b1'.ToString(), RegexOptions.IgnoreCase);
                 }
-                if (textString.Contains("%%c"))
+                if (textString.IndexOf("%%c", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    textString = textString.Replace("%%c", '\u2205'.ToString());
+                    textString = Regex.Replace(textString, "%%c", '\u2205'.ToString(), RegexOptions.IgnoreCase);
                 }
                 if (textString.Contains("%%%"))
                 {
@@ -414,6 +419,7 @@ namespace DalreNia.Core
                 if (!textString.Equals(string.Empty))
                 {
                     OdGePoint3d position = text.position();
+                    Vertex actualPosition = GetActualPosition(position.x, position.y, parentAttributes);
                     OdDbTextStyleTableRecord textStyleTableRecord = (OdDbTextStyleTableRecord)text.textStyle().safeOpenObject();
                     string styleName = string.Empty;
                     bool italic, bold;
@@ -422,8 +428,8 @@ namespace DalreNia.Core
                     CadFontStyle cadFontStyle = new CadFontStyle(styleName, italic, bold, charset, typeface);
                     CadText cadText = new CadText(
                         textString,
-                        position.x + parentAttributes.Position.x,
-                        position.y + parentAttributes.Position.y,
+                        actualPosition.X,
+                        actualPosition.Y,
                         text.height(),
                         text.rotation(),
                         GetColor(text, parentAttributes.Color),
@@ -469,11 +475,15 @@ namespace DalreNia.Core
             {
                 position = new OdGePoint3d(0, 0, 0);
             }
+            PointShape actualPosition = new PointShape(GetActualPosition(position.x, position.y, parentAttributes));
+            actualPosition.Rotate(new PointShape(parentAttributes.Position.x, parentAttributes.Position.y), parentAttributes.Rotation);
+            OdGeScale3d scale = blockReference.scaleFactors();
+            OdGeScale3d actualScale = new OdGeScale3d(scale.sx * parentAttributes.Scale3D.sx, scale.sy * parentAttributes.Scale3D.sy, scale.sz * parentAttributes.Scale3D.sz);
             var blockIterator = blockTableRecord.newIterator();
 
             while (!blockIterator.done())
             {
-                dumpEntity(blockIterator.objectId(), new DwgDxfCadBlockReferenceAttributes(position, blockReference.scaleFactors(), parentColor, blockReference.lineWeight(), ArcToLineSegmentsHelper.RadiusToDegree(blockReference.rotation())));
+                dumpEntity(blockIterator.objectId(), new DwgDxfCadBlockReferenceAttributes(new OdGePoint3d(actualPosition.X, actualPosition.Y, 0), actualScale, parentColor, blockReference.lineWeight(), ArcToLineSegmentsHelper.RadiusToDegree(blockReference.rotation()) + parentAttributes.Rotation));
                 blockIterator.step();
             }
 
@@ -483,7 +493,7 @@ namespace DalreNia.Core
                 var attribute = attributeIterator.entity() as OdDbAttribute;
                 if (attribute != null)
                 {
-                    dumpText(attribute, new DwgDxfCadBlockReferenceAttributes(new OdGePoint3d(0, 0, 0), blockReference.scaleFactors(), new GeoColor(), blockReference.lineWeight(), ArcToLineSegmentsHelper.RadiusToDegree(blockReference.rotation())));
+                    dumpText(attribute, new DwgDxfCadBlockReferenceAttributes(new OdGePoint3d(0, 0, 0), new OdGeScale3d(1, 1, 1), new GeoColor(), blockReference.lineWeight(), ArcToLineSegmentsHelper.RadiusToDegree(blockReference.rotation())));
                 }
                 attributeIterator.step();
             }

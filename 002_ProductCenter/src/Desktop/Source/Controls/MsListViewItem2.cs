@@ -485,7 +485,7 @@ namespace DalreNia.MapSuite.ProductCenter
         {
             if (ex is WebException)
             {
-                if ((ex as WebException).Message == "The operation has timed out")
+                if ((ex as WebException).Status == WebExceptionStatus.Timeout)
                 {
                     Action setTimeOutMessage = () =>
                       {

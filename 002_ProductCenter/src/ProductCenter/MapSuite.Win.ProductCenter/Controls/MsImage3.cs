@@ -129,11 +129,11 @@ namespace DalreNia.MapSuite.ProductCenter
                     }
                 }
 
-                callback(this, url, loadSucceed);
                 this.Invoke(new Action(() =>
                 {
                     loadingTimer.Stop();
                     this.Invalidate();
+                    callback(this, url, loadSucceed);
                 }));
             });
         }

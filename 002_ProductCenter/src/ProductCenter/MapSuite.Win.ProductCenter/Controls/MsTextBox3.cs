@@ -32,6 +32,11 @@ namespace DalreNia.MapSuite.ProductCenter
                 textContent = value;
                 if (isWatermark)
                 {
+                    if (!string.IsNullOrEmpty(textContent))
+                    {
+                        TxtContent_Enter(txtContent, EventArgs.Empty);
+                    }
+
                     return;
                 }
 
@@ -231,7 +236,7 @@ namespace DalreNia.MapSuite.ProductCenter
             this.BackColor = Color.White;
 
             txtContent = new TextBox();
-            txtContent.BackColor = Color.Red;
+            txtContent.BackColor = Color.White;
             txtContent.ForeColor = watermarkColor;
             txtContent.BorderStyle = BorderStyle.None;
             txtContent.Font = MsFonts.ConvertToMsFont(watermarkFont);

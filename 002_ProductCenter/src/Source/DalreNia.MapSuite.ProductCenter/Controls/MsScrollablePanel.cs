@@ -74,6 +74,7 @@ namespace DalreNia.MapSuite.ProductCenter
             bcContent.Anchor = AnchorStyles.None;
             bcContent.MouseWheel += new MouseEventHandler(control_MouseWheel);
             bcContent.ControlAdded += new ControlEventHandler(bcContent_ControlAdded);
+            bcContent.ControlRemoved += new ControlEventHandler(bcContent_ControlRemoved);
             base.Controls.Add(bcContent);
         }
 
@@ -159,6 +160,14 @@ namespace DalreNia.MapSuite.ProductCenter
             if (e.Button == MouseButtons.Left && offSet != 0)
             {
                 Scrolling(offSet);
+            }
+        }
+
+        private void bcContent_ControlRemoved(object sender, ControlEventArgs e)
+        {
+            if (e.Control is IMsBaseBounds)
+            {
+                originalContentLocations.Remove(e.Control as IMsBaseBounds);
             }
         }
 

@@ -82,6 +82,11 @@ namespace DalreNia.MapSuite.ProductCenter
             reloaded = false;
             if (pnTabTitleContainer != null && activeProduct != null)
             {
+                while (pnTabTitleContainer.Controls.Count > 0)
+                {
+                    pnTabTitleContainer.Controls[0].Dispose();
+                }
+
                 pnTabTitleContainer.Controls.Clear();
                 int nextTabLeftLocation = 2;
                 for (int i = 0; i < activeProduct.RelatedParts.Count; i++)
@@ -122,7 +127,7 @@ namespace DalreNia.MapSuite.ProductCenter
             }
             else if (token == "UserStateChange")
             {
-                if (pnTabTitleContainer != null && product != null && product.RelatedParts[0] != null)
+                if (pnTabTitleContainer != null && product != null && product.RelatedParts.FirstOrDefault() != null)
                 {
                     string name = string.Format("{0}{1}", product.Name, product.RelatedParts[0].LoadControlType);
                     var overview = pnContentContainer.Controls.OfType<Control>().FirstOrDefault(c => c.Name == name);

@@ -242,7 +242,7 @@ namespace DalreNia.MapSuite.ProductCenter
             TileButton tileButton = sender as TileButton;
             MapSuiteProduct product =
                 GlobalSettings.Instance.ProductCenterForm.MapSuiteProducts.Where(
-                    m => m.Name.ToLowerInvariant().Contains(tileButton.Text.ToLowerInvariant())).FirstOrDefault();
+                    m => m.Id == (Guid)tileButton.Tag).FirstOrDefault();
 
             if (product != null)
             {

@@ -571,6 +571,7 @@ namespace DalreNia.ProductCenter
             if (error != null)
             {
                 Console.WriteLine(string.Format("Error: An error occurred while requesting the sample: {0}", error.Message));
+                return;
             }
 
             var zipName = string.Empty;
@@ -628,11 +629,10 @@ namespace DalreNia.ProductCenter
 
                 Client.DownloadFileCompleted += (sender, e) =>
                 {
-                    downloadInProgress = false;
-
                     WriteDownloadProgressToConsole(bytesReceived, totalBytesToReceive, progressPercentage);
                     Console.WriteLine("");
                     downloadSuccessful = e.Error == null;
+                    System.Threading.Volatile.Write(ref downloadInProgress, false);
                 };
 
                 try
@@ -646,7 +646,7 @@ namespace DalreNia.ProductCenter
                     downloadInProgress = true;
                     Client.DownloadFileAsync(new Uri(url), saveFilePath);
 
-                    while (downloadInProgress)
+                    while (System.Threading.Volatile.Read(ref downloadInProgress))
                     {
                         WriteDownloadProgressToConsole(bytesReceived, totalBytesToReceive, progressPercentage);
                         System.Threading.Thread.Sleep(100);
@@ -833,6 +833,7 @@ namespace DalreNia.ProductCenter
                 }
 
                 var contentType = response.Headers["content-type"];
+                response.Close();
 
                 if (contentType == "application/xml")
                 {

@@ -36,7 +36,10 @@ namespace DalreNia.MapSuite.ProductCenter
             this.loadingTimer.Tick += (sender, e) =>
             {
                 this.shadeColors = UpdateShadeColors(shadeColors);
-                this.Parent.Invalidate(this.Bounds);
+                if (this.Parent != null)
+                {
+                    this.Parent.Invalidate(this.Bounds);
+                }
             };
         }
 

@@ -203,6 +203,20 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private void DownloadProgressbar_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
+            if (e.Error != null || e.Cancelled)
+            {
+                this.Invoke(new Action(() =>
+                {
+                    downloadProgressbar.Visible = false;
+                }));
+                if (e.Error != null)
+                {
+                    LaunchFailCallBack(e.Error);
+                }
+
+                return;
+            }
+
             var zipFileName = Path.GetFileNameWithoutExtension(downloadProgressbar.DownloadLocalPath).ToLowerInvariant();
             var decompressedDirectory = Path.Combine(GlobalSettings.Instance.ProductCenterForm.TempFilesCacheFolder, productName, this.relatedPartName, zipFileName);
 
@@ -215,6 +229,10 @@ namespace DalreNia.MapSuite.ProductCenter
                     {
                         downloadProgressbar.Visible = false;
                     }));
+                }
+                else
+                {
+                    downloadProgressbar.Visible = false;
                 }
             }
         }

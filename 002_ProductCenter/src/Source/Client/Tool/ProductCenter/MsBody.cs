@@ -41,7 +41,7 @@ namespace DalreNia.MapSuite.ProductCenter
                     var authPart = product.RelatedParts[0];
                     if (authPart != null)
                     {
-                        var name = string.Format("{0}{1}", product.Name, authPart.LoadControlType);
+                        var name = string.Format("{0}{1}", product.Name, "Overview");
                         System.Windows.Forms.Control loadedControl = bcContent.Controls.OfType<System.Windows.Forms.Control>().FirstOrDefault(c => c.Name == name);
                         if (loadedControl != null && loadedControl is MsOverview)
                         {
@@ -95,6 +95,11 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private void RestTab()
         {
+            while (bcTab.Controls.Count > 0)
+            {
+                bcTab.Controls[0].Dispose();
+            }
+
             bcTab.Controls.Clear();
 
             int x = 2;

@@ -54,6 +54,7 @@ namespace DalreNia.MapSuite.ProductCenter
             ServerLicenseInstallationType serverLicenseInstallationType = new ServerLicenseInstallationType();
             serverLicenseInstallationType.ProductionServerSubpart = SubPart;
             serverLicenseInstallationType.ShowDialog();
+            serverLicenseInstallationType.Dispose();
         }
 
         private void InitializeComponent()
@@ -115,6 +116,7 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private void SetupDepolymentSubPartView_Load(object sender, EventArgs e)
         {
+            this.isLoad = true;
             RefreshComponent();
         }
     }
