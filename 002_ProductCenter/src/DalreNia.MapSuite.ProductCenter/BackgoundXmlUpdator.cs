@@ -59,10 +59,10 @@ namespace DalreNia.MapSuite.ProductCenter
 
                             if (!string.IsNullOrEmpty(client.ResponseHeaders.Get("content-type")))
                             {
-                                contentType = client.ResponseHeaders["content-type"];
+                                contentType = client.ResponseHeaders["content-type"].Split(';')[0].Trim();
                             }
 
-                            if (contentType == "application/xml")
+                            if (contentType == "application/xml" || contentType == "text/xml")
                             {
                                 if (File.Exists(defaultProductCenterXmlPath))
                                 {

@@ -84,7 +84,16 @@ namespace DalreNia.MapSuite.ProductCenter
                 client.Dispose();
                 if (e.Error == null && url == this.currentPictureUrl)
                 {
-                    var downloaded = Image.FromStream(new MemoryStream(e.Result));
+                    Image downloaded;
+                    try
+                    {
+                        downloaded = Image.FromStream(new MemoryStream(e.Result));
+                    }
+                    catch (ArgumentException)
+                    {
+                        return;
+                    }
+
                     this.fileCache.SaveImageIfNeeded(this.productName, this.relatedPartName, fileName, downloaded);
                     this.picture.Image = downloaded;
                 }

@@ -1080,7 +1080,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 }
 
             }
-            catch (WebException)
+            catch (Exception)
             {
                 responseContent = string.Empty;
             }

@@ -69,7 +69,7 @@ namespace DalreNia.MapSuite.ProductCenter
         private void ElementButton_Hovered(object sender, EventArgs e)
         {
             this.elementButton.RenderHover = false;
-            this.elementText.Color = this.textColor;
+            this.elementText.Color = this.Focused ? this.textFocusColor : this.textColor;
 
             this.Invalidate();
             this.Update();
@@ -196,7 +196,7 @@ namespace DalreNia.MapSuite.ProductCenter
             set
             {
                 this.buttonColor = value;
-                this.elementButton.DefaultColor = buttonColor;
+                this.elementButton.DefaultColor = this.Enabled ? buttonColor : buttonDisableColor;
 
                 this.Invalidate();
                 this.Update();
@@ -234,6 +234,7 @@ namespace DalreNia.MapSuite.ProductCenter
             set
             {
                 this.buttonDisableColor = value;
+                this.elementButton.DefaultColor = this.Enabled ? buttonColor : buttonDisableColor;
 
                 this.Invalidate();
                 this.Update();
@@ -246,7 +247,7 @@ namespace DalreNia.MapSuite.ProductCenter
             set
             {
                 this.buttonBorderColor = value;
-                this.elementButton.DefaultBorderColor = buttonBorderColor;
+                this.elementButton.DefaultBorderColor = this.Enabled ? buttonBorderColor : buttonDisableBorderColor;
 
                 this.Invalidate();
                 this.Update();

@@ -269,6 +269,11 @@ namespace DalreNia.MapSuite.ProductCenter
             {
                 if (busy)
                 {
+                    if (this.biLoading != null)
+                    {
+                        this.biLoading.Dispose();
+                    }
+
                     this.biLoading = new BusyIndicator();
                     this.biLoading.StartPosition = FormStartPosition.Manual;
                     this.biLoading.Location = new Point(this.Location.X + (this.Width - this.biLoading.Width) / 2, this.Location.Y + (this.Height - this.biLoading.Height) / 2);
@@ -332,6 +337,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 this.loginFormOpened = true;
                 UserAccountForm logingForm = new UserAccountForm();
                 bool isLogined = logingForm.ShowDialog(this) == DialogResult.OK;
+                logingForm.Dispose();
                 if (isLogined)
                 {
                     this.UpdateStatus(GlobalSettings.Instance.SelectedProduct, "Login");
@@ -346,7 +352,9 @@ namespace DalreNia.MapSuite.ProductCenter
             else
             {
                 this.loginFormOpened = true;
-                bool isLogined = new UserAccountForm() { Owner = this }.ShowDialog() == DialogResult.OK;
+                UserAccountForm logingForm = new UserAccountForm() { Owner = this };
+                bool isLogined = logingForm.ShowDialog() == DialogResult.OK;
+                logingForm.Dispose();
                 if (isLogined)
                 {
                     this.UpdateStatus(GlobalSettings.Instance.SelectedProduct, "Login");

@@ -107,6 +107,12 @@ namespace DalreNia.MapSuite.ProductCenter
             textLocation = Point.Empty;
         }
 
+        protected override void OnFixedBoundsChanged()
+        {
+            textLocation = Point.Empty;
+            base.OnFixedBoundsChanged();
+        }
+
         protected override void OnDrawCanvas(Graphics gCanvas)
         {
             MsBaseControlHelper.DrawRectangle(gCanvas, buttonColor, buttonBorderColor, buttonBorderSize, buttonRoundRadius, new Rectangle(0, 0, FixedBounds.Width, FixedBounds.Height));

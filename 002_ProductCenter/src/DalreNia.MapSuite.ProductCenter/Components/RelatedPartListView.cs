@@ -115,6 +115,11 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private void LvnToolBar_CategoryChanged(object sender, ListViewNavigationEventArgs e)
         {
+            while (pnlContent.InternalPanel.Controls.Count > 0)
+            {
+                pnlContent.InternalPanel.Controls[0].Dispose();
+            }
+
             pnlContent.InternalPanel.Controls.Clear();
             pnlContent.InternalPanel.Controls.Add(new ListViewContent(productName, relatedPartName, dataCache)
             {

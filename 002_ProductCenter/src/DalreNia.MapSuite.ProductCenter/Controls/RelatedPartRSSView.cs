@@ -69,11 +69,21 @@ namespace DalreNia.MapSuite.ProductCenter
             {
                 Task.Factory.StartNew(() =>
                 {
-                    System.IO.StreamReader reader = new System.IO.StreamReader(e.Result);
-                    string content = reader.ReadToEnd();
-                    reader.Dispose();
+                    List<Dictionary<string, string>> parseRSSs;
+                    try
+                    {
+                        using (System.IO.StreamReader reader = new System.IO.StreamReader(e.Result))
+                        {
+                            string content = reader.ReadToEnd();
+                            parseRSSs = ParsePageContent(content);
+                        }
+                    }
+                    catch
+                    {
+                        ShowFailed();
+                        return;
+                    }
 
-                    List<Dictionary<string, string>> parseRSSs = ParsePageContent(content);
                     ShowRSS(parseRSSs);
                 });
             }

@@ -103,8 +103,8 @@ namespace DalreNia.MapSuite.ProductCenter
             pcbImage.Name = "pcbImage";
             pcbImage.BackColor = Color.FromArgb(255, 255, 255);
             pcbImage.Image = InternalHelper.GetImageFromCache("icon_search.png");
-            pcbImage.Location = new Point(lblSearchPrefix.Location.X + lblSearchPrefix.Width + horizontalMargin + textBoxWidth - pcbImage.Size.Width - innerTextMargin, lblSearchPrefix.Location.Y);
             pcbImage.Size = pcbImage.Image.Size;
+            pcbImage.Location = new Point(lblSearchPrefix.Location.X + lblSearchPrefix.Width + horizontalMargin + textBoxWidth - pcbImage.Size.Width - innerTextMargin, lblSearchPrefix.Location.Y);
             pcbImage.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             this.Controls.Add(pcbImage);
 
@@ -123,7 +123,7 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private void RefreshComponent()
         {
-            if (string.IsNullOrEmpty(searchPrefix))
+            if (searchPrefix == null)
             {
                 return;
             }

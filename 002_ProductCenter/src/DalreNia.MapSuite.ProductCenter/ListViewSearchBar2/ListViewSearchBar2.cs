@@ -131,7 +131,7 @@ namespace DalreNia.MapSuite.ProductCenter
         /// </summary>
         private void RefreshComponent()
         {
-            if (string.IsNullOrEmpty(this.searchPrefix))
+            if (this.searchPrefix == null)
             {
                 return;
             }

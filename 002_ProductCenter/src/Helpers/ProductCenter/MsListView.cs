@@ -218,18 +218,18 @@ namespace DalreNia.MapSuite.ProductCenter
                 {
                     item = new MsListViewItem(new object[] { i, dataCache, productName, relatedPartName });
                     itemControlDict.Add(i.ItemGuid, item);
+                    item.Click += (sender2, e2) =>
+                    {
+                        foreach (object c in msapContent.Controls)
+                        {
+                            if (c != sender2)
+                            {
+                                (c as MsListViewItem).ItemSelected = false;
+                            }
+                        }
+                    };
                 }
                 item.FixedBounds = new Rectangle(controlLocation.X, controlLocation.Y, 100, 165);
-                item.Click += (sender2, e2) =>
-                {
-                    foreach (object c in msapContent.Controls)
-                    {
-                        if (c != sender2)
-                        {
-                            (c as MsListViewItem).ItemSelected = false;
-                        }
-                    }
-                };
                 msapContent.Controls.Add(item);
                 msapContent.RefreshForce();
 

@@ -218,6 +218,7 @@ namespace DalreNia.MapSuite.ProductCenter
             backBrush.Dispose();
             forePen.Dispose();
             foreBrush.Dispose();
+            path.Dispose();
 
             foreach (ListViewToolStripItem tsi in toolStripItems)
             {
@@ -392,6 +393,7 @@ namespace DalreNia.MapSuite.ProductCenter
             itemTextBrush.Dispose();
             itemPen.Dispose();
             itemBrush.Dispose();
+            path.Dispose();
         }
 
         protected ListViewToolStripItem(string text, Image image, EventHandler onClick) : base(text, image, onClick)

@@ -211,6 +211,7 @@ namespace DalreNia.MapSuite.ProductCenter
             backGroundFillBrush.Dispose();
             edgeDrawPen.Dispose();
             foreGroundFillBrush.Dispose();
+            drawPath.Dispose();
 
             foreach (MsListViewToolStripItem item in toolStripItems)
             {

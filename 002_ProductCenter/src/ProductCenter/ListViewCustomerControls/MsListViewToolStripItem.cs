@@ -170,6 +170,7 @@ namespace DalreNia.MapSuite.ProductCenter
             textBurhsh.Dispose();
             drawPen.Dispose();
             fillBrush.Dispose();
+            drawPath.Dispose();
         }
 
         protected MsListViewToolStripItem(string text, Image image, EventHandler onClick)

@@ -237,15 +237,19 @@ namespace DalreNia.MapSuite.ProductCenter
         {
             if (title != null)
             {
+                SetButtonBorder();
+
                 Brush bkBrush = new SolidBrush(ButtonBackColor);
                 Rectangle bkRectangle = new Rectangle(boardPadding, boardPadding,FixedBounds.Width - boardPadding*2, FixedBounds.Height - boardPadding*2);
                 g.FillRectangle(bkBrush, bkRectangle);
+                bkBrush.Dispose();
 
                 PointF startDrawingPoint = new PointF(10, 10);
 
-                SetButtonBorder();
-
-                g.DrawString(title.Prefix, prefixFont, new SolidBrush(title.PrefixForecolor), startDrawingPoint);
+                using (Brush prefixBrush = new SolidBrush(title.PrefixForecolor))
+                {
+                    g.DrawString(title.Prefix, prefixFont, prefixBrush, startDrawingPoint);
+                }
 
                 DrawProductName(g, startDrawingPoint);
             }
@@ -266,7 +270,7 @@ namespace DalreNia.MapSuite.ProductCenter
             if (drawingRectangle.Contains(Control.MousePosition) || this.Focused || IsSelected)
             {
                 boardPadding = 5;
-                FlatAppearance.BorderSize = 1;
+                FlatAppearance.BorderSize = borderSize;
 
                 if (drawingRectangle.Contains(Control.MousePosition)) 
                 {
@@ -284,7 +288,7 @@ namespace DalreNia.MapSuite.ProductCenter
             else
             {
                 boardPadding = 1;
-                FlatAppearance.BorderSize = 1;
+                FlatAppearance.BorderSize = borderSize;
                 FlatAppearance.BorderColor = this.defaultBorderColor;
             }
         }
@@ -340,7 +344,10 @@ namespace DalreNia.MapSuite.ProductCenter
                 }
                 if (wordWidth < productDrawingRectangle.Width)
                 {
-                    g.DrawString(word, productTitleFont, new SolidBrush(title.Forecolor), new PointF(tempStartDrawingPointX, tempStartDrawingPointY));
+                    using (Brush titleBrush = new SolidBrush(title.Forecolor))
+                    {
+                        g.DrawString(word, productTitleFont, titleBrush, new PointF(tempStartDrawingPointX, tempStartDrawingPointY));
+                    }
                     if (GlobalSettings.Instance.IsWindows)
                     {
                         tempStartDrawingPointX += realSize.Width;
@@ -355,7 +362,10 @@ namespace DalreNia.MapSuite.ProductCenter
                     wordWidth = realSize.Width;
                     tempStartDrawingPointY += realSize.Height + linePadding * 0.5f;
                     tempStartDrawingPointX = startDrawingPoint.X + realSize.Width;
-                    g.DrawString(word.Trim(), productTitleFont, new SolidBrush(title.Forecolor), new PointF(startDrawingPoint.X, tempStartDrawingPointY));
+                    using (Brush titleBrush = new SolidBrush(title.Forecolor))
+                    {
+                        g.DrawString(word.Trim(), productTitleFont, titleBrush, new PointF(startDrawingPoint.X, tempStartDrawingPointY));
+                    }
                 }
             }
         }
@@ -388,7 +398,10 @@ namespace DalreNia.MapSuite.ProductCenter
                 }
 
                 var drawStringX = referenceX + iconWidth + linePadding * 1.5f;
-                g.DrawString(bottomIconNote.Notes, iconNoteFont, new SolidBrush(bottomIconNote.Forecolor), new PointF(drawStringX, referenceY));
+                using (Brush noteBrush = new SolidBrush(bottomIconNote.Forecolor))
+                {
+                    g.DrawString(bottomIconNote.Notes, iconNoteFont, noteBrush, new PointF(drawStringX, referenceY));
+                }
             }
         }
 
@@ -403,7 +416,10 @@ namespace DalreNia.MapSuite.ProductCenter
             var backgroundbottomRectY = (int)(this.FixedBounds.Height - LinePadding - stringSize.Height - boardPadding);
             var backgroundbottomRectWidth = FixedBounds.Width - boardPadding * 2;
             var backgroundbottomRectHeight = LinePadding + stringSize.Height;
-            g.FillRectangle(new SolidBrush(BottomIconNote.Backcolor), backgroundbottomRectX, backgroundbottomRectY, backgroundbottomRectWidth, backgroundbottomRectHeight);
+            using (Brush bannerBrush = new SolidBrush(BottomIconNote.Backcolor))
+            {
+                g.FillRectangle(bannerBrush, backgroundbottomRectX, backgroundbottomRectY, backgroundbottomRectWidth, backgroundbottomRectHeight);
+            }
         }
 
         #endregion

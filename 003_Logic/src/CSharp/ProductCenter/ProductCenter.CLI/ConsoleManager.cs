@@ -832,10 +832,10 @@ namespace DalreNia.ProductCenter
                     stream.CopyTo(fileStream);
                 }
 
-                var contentType = response.Headers["content-type"];
+                var contentType = (response.Headers["content-type"] ?? string.Empty).Split(';')[0].Trim();
                 response.Close();
 
-                if (contentType == "application/xml")
+                if (contentType == "application/xml" || contentType == "text/xml")
                 {
                     if (File.Exists(path))
                     {

@@ -577,11 +577,20 @@ namespace DalreNia.MapSuite.ProductCenter
                         {
                             Task.Factory.StartNew(() =>
                             {
-                                StreamReader reader = new StreamReader(e.Result);
-                                string pageContent = reader.ReadToEnd();
-                                reader.Dispose();
+                                try
+                                {
+                                    StreamReader reader = new StreamReader(e.Result);
+                                    string pageContent = reader.ReadToEnd();
+                                    reader.Dispose();
 
-                                res = ParsePageContent(pageContent, rssCount);
+                                    res = ParsePageContent(pageContent, rssCount);
+                                }
+                                catch
+                                {
+                                    callback.Invoke(false, res);
+                                    return;
+                                }
+
                                 callback.Invoke(true, res);
                             });
                         }

@@ -270,15 +270,16 @@ namespace DalreNia.MapSuite.ProductCenter
             }
 
             //Draw background and border.
+            Brush backBruash = new SolidBrush(backColor);
+            g.FillPath(backBruash, path);
+            backBruash.Dispose();
             if (borderSize > 0)
             {
                 Pen borderPen = new Pen(borderColor, borderSize);
                 g.DrawPath(borderPen, path);
                 borderPen.Dispose();
             }
-            Brush backBruash = new SolidBrush(backColor);
-            g.FillPath(backBruash, path);
-            backBruash.Dispose();
+            path.Dispose();
         }
 
         /// <summary>

@@ -137,9 +137,13 @@ namespace DalreNia.MapSuite.ProductCenter
                 Brush backColorBrush = new SolidBrush(ButtonBackColor);
                 Rectangle backgroundRect = new Rectangle(boardPadding, boardPadding, Width - boardPadding * 2, Height - boardPadding * 2);
                 pevent.Graphics.FillRectangle(backColorBrush, backgroundRect);
+                backColorBrush.Dispose();
                 PointF startDrawingPoint = new PointF(10, 10);
                 SetButtonBorder();
-                pevent.Graphics.DrawString(title.Prefix, prefixFont, new SolidBrush(title.PrefixForecolor), startDrawingPoint);
+                using (Brush prefixBrush = new SolidBrush(title.PrefixForecolor))
+                {
+                    pevent.Graphics.DrawString(title.Prefix, prefixFont, prefixBrush, startDrawingPoint);
+                }
                 DrawProductName(pevent, startDrawingPoint);
             }
             if (bottomIconNote != null)
@@ -222,7 +226,10 @@ namespace DalreNia.MapSuite.ProductCenter
 
                 if (thisLineWidth < myRectangle.Width)
                 {
-                    pevent.Graphics.DrawString(str, productTitleFont, new SolidBrush(title.Forecolor), new PointF(currentDrawingX, currentDrawingY));
+                    using (Brush titleBrush = new SolidBrush(title.Forecolor))
+                    {
+                        pevent.Graphics.DrawString(str, productTitleFont, titleBrush, new PointF(currentDrawingX, currentDrawingY));
+                    }
                     if (GlobalSettings.Instance.IsWindows)
                     {
                         currentDrawingX += titleucctNameSize.Width;
@@ -238,7 +245,10 @@ namespace DalreNia.MapSuite.ProductCenter
                     thisLineWidth = titleucctNameSize.Width;
                     currentDrawingY += titleucctNameSize.Height + linePadding * 0.5f;
                     currentDrawingX = startDrawingPoint.X + titleucctNameSize.Width;
-                    pevent.Graphics.DrawString(str.Trim(), productTitleFont, new SolidBrush(title.Forecolor), new PointF(startDrawingPoint.X, currentDrawingY));
+                    using (Brush titleBrush = new SolidBrush(title.Forecolor))
+                    {
+                        pevent.Graphics.DrawString(str.Trim(), productTitleFont, titleBrush, new PointF(startDrawingPoint.X, currentDrawingY));
+                    }
                 }
             }
         }
@@ -265,7 +275,10 @@ namespace DalreNia.MapSuite.ProductCenter
                 }
 
                 float textStartX = startX + iconWidth + linePadding * 1.5f;
-                pevent.Graphics.DrawString(bottomIconNote.Notes, iconNoteFont, new SolidBrush(bottomIconNote.Forecolor), new PointF(textStartX, startY));
+                using (Brush noteBrush = new SolidBrush(bottomIconNote.Forecolor))
+                {
+                    pevent.Graphics.DrawString(bottomIconNote.Notes, iconNoteFont, noteBrush, new PointF(textStartX, startY));
+                }
             }
         }
 
@@ -279,7 +292,10 @@ namespace DalreNia.MapSuite.ProductCenter
             float lineWidth = Width - boardPadding * 2;
             float lineHeight = LinePadding + bottomNoteSize.Height;
 
-            pevent.Graphics.FillRectangle(new SolidBrush(BottomIconNote.Backcolor), lineStartX, lineStartY, lineWidth, lineHeight);
+            using (Brush bannerBrush = new SolidBrush(BottomIconNote.Backcolor))
+            {
+                pevent.Graphics.FillRectangle(bannerBrush, lineStartX, lineStartY, lineWidth, lineHeight);
+            }
         }
     }
 }

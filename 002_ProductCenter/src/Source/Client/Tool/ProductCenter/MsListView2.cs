@@ -221,19 +221,19 @@ namespace DalreNia.MapSuite.ProductCenter
                 {
                     mltv = new MsListViewItem2(new object[] { subItem, dataCache, productName, relatedPartName });
                     itemControlDict.Add(subItem.ItemGuid, mltv);
+                    mltv.Click += (sender2, e2) =>
+                    {
+                        foreach (var item in msapContent.Controls)
+                        {
+                            if (item != sender2)
+                            {
+                                (item as MsListViewItem2).ItemSelected = false;
+                            }
+                        }
+                    };
                 }
 
                 mltv.FixedBounds = new System.Drawing.Rectangle(fixedPoint.X, fixedPoint.Y, 100, 165);
-                mltv.Click += (sender2, e2) =>
-                {
-                    foreach (var item in msapContent.Controls)
-                    {
-                        if (item != sender2)
-                        {
-                            (item as MsListViewItem2).ItemSelected = false;
-                        }
-                    }
-                };
 
                 msapContent.Controls.Add(mltv);
                 msapContent.RefreshForce();

@@ -158,7 +158,7 @@ namespace DalreNia.MapSuite.ProductCenter
 
         public static MsTextBox CreateWatermarkTextBox(string text, string watermark, int targetWidth, Point location)
         {
-            return new MsTextBox { TextBox = { Text = watermark }, EnableWatermark = true, Watermark = watermark, Location = location, Size = new Size(targetWidth, 25) };
+            return new MsTextBox { TextBox = { Text = string.IsNullOrEmpty(text) ? watermark : text }, EnableWatermark = true, Watermark = watermark, Location = location, Size = new Size(targetWidth, 25) };
         }
 
         #endregion
