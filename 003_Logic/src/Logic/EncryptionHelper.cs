@@ -43,6 +43,24 @@ namespace DalreNia.ProductCenter
             }
         }
 
+        public static string ProtectForCurrentUser(byte[] data)
+        {
+            return Convert.ToBase64String(ProtectedData.Protect(data, null, DataProtectionScope.CurrentUser));
+        }
+
+        // Data written before it was protected for the user is read with the DES key it was written with.
+        public static byte[] UnprotectForCurrentUser(string text)
+        {
+            try
+            {
+                return ProtectedData.Unprotect(Convert.FromBase64String(text), null, DataProtectionScope.CurrentUser);
+            }
+            catch (CryptographicException)
+            {
+                return Convert.FromBase64String(DesDecrypt(text));
+            }
+        }
+
         public static string Sha1Encrypt(string text)
         {
             using (var sha1 = SHA1.Create())

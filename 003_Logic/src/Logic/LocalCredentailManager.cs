@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 
 namespace DalreNia.ProductCenter
@@ -67,17 +66,7 @@ namespace DalreNia.ProductCenter
                     var credentialInfo = fileStream.ReadToEnd();
                     if (!string.IsNullOrEmpty(credentialInfo))
                     {
-                        byte[] userInfoBytes;
-                        try
-                        {
-                            userInfoBytes = ProtectedData.Unprotect(Convert.FromBase64String(credentialInfo), null, DataProtectionScope.CurrentUser);
-                        }
-                        catch (CryptographicException)
-                        {
-                            userInfoBytes = Convert.FromBase64String(EncryptionHelper.DesDecrypt(credentialInfo));
-                        }
-
-                        var userInfoFromLocalFile = Encoding.UTF8.GetString(userInfoBytes).Split(';');
+                        var userInfoFromLocalFile = Encoding.UTF8.GetString(EncryptionHelper.UnprotectForCurrentUser(credentialInfo)).Split(';');
                         if (userInfoFromLocalFile.Length == 4 && Environment.MachineName.Equals(userInfoFromLocalFile[2], StringComparison.InvariantCultureIgnoreCase))
                         {
                             this.Username = userInfoFromLocalFile[1];
@@ -176,7 +165,7 @@ namespace DalreNia.ProductCenter
             using (var fileStream = new StreamWriter(credentialFile))
             {
                 var userInfo = EncryptionHelper.DesEncrypt(password) + ";" + username + ";" + Environment.MachineName + ";" + DateTime.Now.ToOADate().ToString(System.Globalization.CultureInfo.InvariantCulture);
-                var encoding = Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(userInfo), null, DataProtectionScope.CurrentUser));
+                var encoding = EncryptionHelper.ProtectForCurrentUser(Encoding.UTF8.GetBytes(userInfo));
                 fileStream.Write(encoding);
             }
         }

@@ -48,16 +48,7 @@ namespace DalreNia.MapSuite.ProductCenter
                     string content = sr.ReadToEnd();
                     if (!string.IsNullOrEmpty(content))
                     {
-                        byte[] desBytes;
-                        try
-                        {
-                            desBytes = ProtectedData.Unprotect(Convert.FromBase64String(content), null, DataProtectionScope.CurrentUser);
-                        }
-                        catch (CryptographicException)
-                        {
-                            desBytes = Convert.FromBase64String(EncryptionHelper.DesDecrypt(content));
-                        }
-
+                        byte[] desBytes = EncryptionHelper.UnprotectForCurrentUser(content);
                         string desResult = Encoding.UTF8.GetString(desBytes);
                         string[] desResults = desResult.Split(';');
                         if (desResults.Length == 4)
@@ -133,7 +124,7 @@ namespace DalreNia.MapSuite.ProductCenter
             using (StreamWriter sw = new StreamWriter(filePath))
             {
                 byte[] utf8Bytes = Encoding.UTF8.GetBytes(string.Format("{0};{1};{2};{3}", EncryptionHelper.DesEncrypt(password), userName, Environment.MachineName, DateTime.Now.ToOADate().ToString(CultureInfo.InvariantCulture)));
-                string waitToEncyrpt = Convert.ToBase64String(ProtectedData.Protect(utf8Bytes, null, DataProtectionScope.CurrentUser));
+                string waitToEncyrpt = EncryptionHelper.ProtectForCurrentUser(utf8Bytes);
                 sw.Write(waitToEncyrpt);
             }
         }
