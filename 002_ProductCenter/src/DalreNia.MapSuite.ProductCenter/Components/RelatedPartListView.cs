@@ -117,7 +117,15 @@ namespace DalreNia.MapSuite.ProductCenter
         {
             while (pnlContent.InternalPanel.Controls.Count > 0)
             {
-                pnlContent.InternalPanel.Controls[0].Dispose();
+                // The items stay in itemControlDict for the next visit and call back into the content that created them,
+                // so only a content that created none (no Tag) is disposed.
+                Control oldContent = pnlContent.InternalPanel.Controls[0];
+                oldContent.Controls.Clear();
+                pnlContent.InternalPanel.Controls.Remove(oldContent);
+                if (oldContent.Tag == null)
+                {
+                    oldContent.Dispose();
+                }
             }
 
             pnlContent.InternalPanel.Controls.Clear();
@@ -144,6 +152,7 @@ namespace DalreNia.MapSuite.ProductCenter
                     {
                         Control control = content.AddComponent(item);
                         itemControlDict.Add(item.ItemGuid, control);
+                        content.Tag = itemControlDict;
                         itemHeight = control.Height;
                     }
                     totalHeight += itemHeight;

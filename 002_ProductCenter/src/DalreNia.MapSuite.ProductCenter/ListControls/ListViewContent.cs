@@ -333,18 +333,16 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private void RequestFailCallBack(string herf, Exception ex, ListViewButton lvbAction)
         {
-            if (ex is System.Net.WebException && (ex as System.Net.WebException).Status == System.Net.WebExceptionStatus.Timeout)
-            {
-                this.Invoke(new Action(() =>
-                {
-                    MsMessageBox dlgMsg = new MsMessageBox();
-                    dlgMsg.Show("Check online template or sample version Error. Download url is" + string.Format("{0}\r\n{1}", herf, ex.Message), "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, ProductCenter.GlobalSettings.Instance.MainForm);
-                }));
-            }
-            else
+            if (!(ex is System.Net.WebException && (ex as System.Net.WebException).Status == System.Net.WebExceptionStatus.Timeout))
             {
                 Logger.Error(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message));
             }
+
+            this.Invoke(new Action(() =>
+            {
+                MsMessageBox dlgMsg = new MsMessageBox();
+                dlgMsg.Show("Check online template or sample version Error. Download url is" + string.Format("{0}\r\n{1}", herf, ex.Message), "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, ProductCenter.GlobalSettings.Instance.MainForm);
+            }));
 
             this.Invoke(new Action(() =>
             {

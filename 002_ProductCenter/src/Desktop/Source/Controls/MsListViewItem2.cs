@@ -483,33 +483,24 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private void RequestFail(int linkIndex, string herf, Exception ex)
         {
-            if (ex is WebException)
+            if (!(ex is WebException) || (ex as WebException).Status != WebExceptionStatus.Timeout)
             {
-                if ((ex as WebException).Status == WebExceptionStatus.Timeout)
-                {
-                    Action setTimeOutMessage = () =>
-                      {
-                          MsMessageBox bx = new MsMessageBox();
-                          bx.Show(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message), "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, GlobalSettings.Instance.MainForm);
-                      };
+                Logger.Error(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message));
+            }
 
-                    if (InvokeRequired)
-                    {
-                        Invoke(setTimeOutMessage);
-                    }
-                    else
-                    {
-                        setTimeOutMessage();
-                    }
-                }
-                else
-                {
-                    Logger.Error(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message));
-                }
+            Action setFailMessage = () =>
+              {
+                  MsMessageBox bx = new MsMessageBox();
+                  bx.Show(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message), "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, GlobalSettings.Instance.MainForm);
+              };
+
+            if (InvokeRequired)
+            {
+                Invoke(setFailMessage);
             }
             else
             {
-                Logger.Error(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message));
+                setFailMessage();
             }
 
             SetActionStatus(linkIndex, "button");

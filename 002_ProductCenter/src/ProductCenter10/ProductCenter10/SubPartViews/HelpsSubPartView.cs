@@ -79,6 +79,16 @@ namespace DalreNia.MapSuite.ProductCenter
             return base.CreateControlsInstance();
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && titleMoreFont != null)
+            {
+                TitleFont.Dispose();
+                titleMoreFont.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
         #endregion
 
         #region Private Methods
