@@ -333,19 +333,17 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private void RequestFailCallBack(string herf, Exception ex, ListViewButton lvbAction)
         {
+            string failMessage = string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message);
             if (!(ex is System.Net.WebException && (ex as System.Net.WebException).Status == System.Net.WebExceptionStatus.Timeout))
             {
-                Logger.Error(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message));
+                Logger.Error(failMessage);
             }
 
             this.Invoke(new Action(() =>
             {
                 MsMessageBox dlgMsg = new MsMessageBox();
-                dlgMsg.Show("Check online template or sample version Error. Download url is" + string.Format("{0}\r\n{1}", herf, ex.Message), "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, ProductCenter.GlobalSettings.Instance.MainForm);
-            }));
+                dlgMsg.Show(failMessage, "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, ProductCenter.GlobalSettings.Instance.MainForm);
 
-            this.Invoke(new Action(() =>
-            {
                 ListViewImage lviCheck = lvbAction.Info["lviCheck"] as ListViewImage;
                 (lvbAction.Info["lvtCheck"] as ListViewText).Display = false;
                 lviCheck.Display = false;

@@ -483,15 +483,16 @@ namespace DalreNia.MapSuite.ProductCenter
 
         private void RequestFail(int linkIndex, string herf, Exception ex)
         {
+            string failMessage = string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message);
             if (!(ex is WebException) || (ex as WebException).Status != WebExceptionStatus.Timeout)
             {
-                Logger.Error(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message));
+                Logger.Error(failMessage);
             }
 
             Action setFailMessage = () =>
               {
                   MsMessageBox bx = new MsMessageBox();
-                  bx.Show(string.Format("Check online template or sample version Error. Download url is{0}\r\n{1}", herf, ex.Message), "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, GlobalSettings.Instance.MainForm);
+                  bx.Show(failMessage, "Warning", MsMessageBoxButtons.OK, MsMessageBoxIcons.Warning, GlobalSettings.Instance.MainForm);
               };
 
             if (InvokeRequired)
