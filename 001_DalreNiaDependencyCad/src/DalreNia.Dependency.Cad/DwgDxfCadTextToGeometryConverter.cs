@@ -119,7 +119,7 @@ namespace DalreNia.Core
                 AddVertex(vertexSet, fCloseList);
 
                 RingShape outerRing = new RingShape(vertexSet);
-                outerRing.Rotate(new PointShape(pathGeometry.Bounds.X, pathGeometry.Bounds.Y), ArcToLineSegmentsHelper.RadiusToDegree(rotation));
+                outerRing.Rotate(new PointShape(pathGeometry.Bounds.X, pathGeometry.Bounds.Y), ArcToLineSegmentsHelper.RadianToDegree(rotation));
                 AddPolygonShape(polygonShapeSet, new PolygonShape(outerRing));
             }
 

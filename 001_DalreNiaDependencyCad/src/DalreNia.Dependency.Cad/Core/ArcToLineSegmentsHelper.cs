@@ -34,7 +34,7 @@ namespace DalreNia.Core
             return vertices;
         }
 
-        public static float RadiusToDegree(double radians)
+        public static float RadianToDegree(double radians)
         {
             return (float)(radians * 180 / Math.PI);
         }

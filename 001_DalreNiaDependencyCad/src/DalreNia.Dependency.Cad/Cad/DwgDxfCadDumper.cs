@@ -483,7 +483,7 @@ namespace DalreNia.Core
 
             while (!blockIterator.done())
             {
-                dumpEntity(blockIterator.objectId(), new DwgDxfCadBlockReferenceAttributes(new OdGePoint3d(actualPosition.X, actualPosition.Y, 0), actualScale, parentColor, blockReference.lineWeight(), ArcToLineSegmentsHelper.RadiusToDegree(blockReference.rotation()) + parentAttributes.Rotation));
+                dumpEntity(blockIterator.objectId(), new DwgDxfCadBlockReferenceAttributes(new OdGePoint3d(actualPosition.X, actualPosition.Y, 0), actualScale, parentColor, blockReference.lineWeight(), ArcToLineSegmentsHelper.RadianToDegree(blockReference.rotation()) + parentAttributes.Rotation));
                 blockIterator.step();
             }
 
@@ -493,7 +493,7 @@ namespace DalreNia.Core
                 var attribute = attributeIterator.entity() as OdDbAttribute;
                 if (attribute != null)
                 {
-                    dumpText(attribute, new DwgDxfCadBlockReferenceAttributes(new OdGePoint3d(0, 0, 0), new OdGeScale3d(1, 1, 1), new GeoColor(), blockReference.lineWeight(), ArcToLineSegmentsHelper.RadiusToDegree(blockReference.rotation())));
+                    dumpText(attribute, new DwgDxfCadBlockReferenceAttributes(new OdGePoint3d(0, 0, 0), new OdGeScale3d(1, 1, 1), new GeoColor(), blockReference.lineWeight(), ArcToLineSegmentsHelper.RadianToDegree(blockReference.rotation())));
                 }
                 attributeIterator.step();
             }
