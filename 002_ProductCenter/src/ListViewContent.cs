@@ -177,7 +177,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 lvtAction.Color = Color.FromArgb(255, 255, 255);
                 lvtAction.Font = Fonts.Font95;
                 lvtAction.Text = hyperLink.Text;
-                lvtAction.Location = new Point((int)actionLocation.X + 18, (int)actionLocation.Y + 6);
+                lvtAction.Location = new Point(actionLocation.X + 18, actionLocation.Y + 6);
                 lvtAction.ZIndex = 2;
                 lviItem.AddElement(lvtAction);
 
@@ -276,7 +276,7 @@ namespace DalreNia.MapSuite.ProductCenter
                     lviItem.AddElement(lvpbAction);
                 }
 
-                actionLocation = new Point((int)lvbAction.Bounds.Right + 10, (int)actionLocation.Y);
+                actionLocation = new Point(lvbAction.Bounds.Right + 10, actionLocation.Y);
                 maxBottom = lvbAction.Bounds.Bottom;
                 lvbAction.Info.Add("herf", hyperLink.Herf);
                 lvbAction.Info.Add("title", subPartItem.Title);
@@ -293,7 +293,7 @@ namespace DalreNia.MapSuite.ProductCenter
             lvtDescription.AutoSize = false;
             lvtDescription.LineSpacing = 3;
             lvtDescription.Text = subPartItem.Description.Replace("\n", string.Empty).Replace("\r", string.Empty).Trim();
-            lvtDescription.Location = new Point((int)lvtTitle.Location.X, maxBottom + 10);
+            lvtDescription.Location = new Point(lvtTitle.Location.X, maxBottom + 10);
             lvtDescription.Size = new Size(lviItem.Width - 210, lviItem.Height - maxBottom - 10);
             lvtDescription.Anchor = AnchorStyles.Left | AnchorStyles.Right;
             lviItem.AddElement(lvtDescription);

@@ -8,7 +8,6 @@ namespace DalreNia.MapSuite.ProductCenter
 {
     internal class MainForm : Form
     {
-        // Fields
         private bool loginFormOpened;
         private Guid productId;
         private LicenseManagerMode managerMode;

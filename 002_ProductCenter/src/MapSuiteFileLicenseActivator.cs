@@ -3,14 +3,14 @@ namespace DalreNia.MapSuite.ProductCenter
     internal static class MapSuiteFileLicenseActivator
     {
         private static readonly MapSuiteFileLicenseInstallation installer = new MapSuiteFileLicenseInstallation();
-        private static readonly IMapSutieRedistributionGenerator redistributionGenerator = new MapSutieRedistributionGenerator();
+        private static readonly IMapSuiteRedistributionGenerator redistributionGenerator = new MapSuiteRedistributionGenerator();
 
         public static MapSuiteFileLicenseInstallation Installer
         {
             get { return installer; }
         }
 
-        public static IMapSutieRedistributionGenerator RedistributionGenerator
+        public static IMapSuiteRedistributionGenerator RedistributionGenerator
         {
             get { return redistributionGenerator; }
         }

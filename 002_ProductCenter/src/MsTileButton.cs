@@ -388,7 +388,6 @@ namespace DalreNia.MapSuite.ProductCenter
                 if (bottomIconNote.Icon != null)
                 {
                     iconWidth = bottomIconNote.Icon.Width;
-                    var iconHeight = bottomIconNote.Icon.Height;
                     var drawImagePoint = new PointF(referenceX + linePadding, referenceY + 2.0f);
                     g.DrawImage(bottomIconNote.Icon, drawImagePoint);
                 }

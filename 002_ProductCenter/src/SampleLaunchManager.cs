@@ -31,7 +31,7 @@ namespace DalreNia.MapSuite.ProductCenter
                 var latestVersion = string.Empty;
                 try
                 {
-                    var webRequest = (HttpWebRequest)WebRequest.Create(herf) as HttpWebRequest;
+                    var webRequest = (HttpWebRequest)WebRequest.Create(herf);
                     webRequest.Timeout = timeout;
                     using (var response = webRequest.GetResponse())
                     {

@@ -5,7 +5,7 @@ using DalreNia.MapSuite.ProductCenter.Properties;
 
 namespace DalreNia.MapSuite.ProductCenter
 {
-    internal class MapSutieRedistributionGenerator : IMapSutieRedistributionGenerator
+    internal class MapSuiteRedistributionGenerator : IMapSuiteRedistributionGenerator
     {
         public ActionResponse Create(UserAccount currentAccount, Guid productId, string version, string appName)
         {
