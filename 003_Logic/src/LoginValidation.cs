@@ -1,4 +1,4 @@
-namespace  DalreNia.ProductCenter
+namespace DalreNia.ProductCenter
 {
     /// <summary>
     /// Provides members for validating the username and password.
